@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class BallOnCollisionEnter : MonoBehaviour {
+	public GameObject Shade;
+
+	void OnCollisionEnter(Collision collision) {
+		// Only the first contact point is used, both for the shadow and for its rotation.
+		Vector3 H = collision.contacts[0].point;
+		if (!SceneController.OUT) {
+			// The shadow is clamped inside the court lines unless the ball is already out. During
+			// a serve, z is also kept within 6.13 of the net.
+			H.x = Mathf.Clamp (H.x, -3.57f, 3.64f);
+			if (SceneController.isServe == true) {
+				if (H.z > 0f)
+					H.z = Mathf.Clamp (H.z, -30f, 6.13f);
+				else
+					H.z = Mathf.Clamp (H.z, -6.13f, 100f);
+			}
+		}
+		H.y = 0.01f;
+		GameObject aShade = (GameObject)Instantiate(Shade, H, Quaternion.FromToRotation(Vector3.up, collision.contacts[0].normal));
+		SceneController.hitted = false;
+		SceneControllerOnlineFinal.hitted = false;
+		Destroy(aShade, 1f);
+
+		Vector3 aaaa = GetComponent<Rigidbody>().velocity;
+		// Each bounce keeps 75% of the horizontal speed.
+		aaaa.x *= 0.75f;
+		aaaa.z *= 0.75f;
+		if (Mathf.Abs (aaaa.x) > 0.00001f) {
+			if (Mathf.Abs (transform.position.z) > 3f) {
+				// When the SceneController value is near zero, the bounce height comes from
+				// SceneControllerOnlineFinal instead, so either scene can supply it.
+				if (Mathf.Abs (SceneController.yCollision) < 0.1f) {
+					aaaa.y = SceneControllerOnlineFinal.yCollision;
+				} else {
+					aaaa.y = SceneController.yCollision;
+				}
+
+				GetComponent<Rigidbody> ().velocity = aaaa;
+			}
+		}
+		GetComponent<Rigidbody> ().velocity = aaaa;
+	}
+}
