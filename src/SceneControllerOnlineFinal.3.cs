@@ -9,79 +9,31 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-public class SceneControllerOnlineFinal : MonoBehaviour
+public partial class SceneControllerOnlineFinal : MonoBehaviour
 {
-    public GameObject canvas1;
-    public GameObject PLAYER1;
-    public GameObject PLAYER2;
-    public GameObject BALL;
-    /// <summary>
-    /// Set when a hit is graded so late, or in some cases so early, that the ball goes into the
-    /// net; returns clear it before grading.
-    /// </summary>
-    public bool gonnaToCollideWithNet;
-    public bool howtoplay;
-    /// <summary>
-    /// Flight time written by UpT: distance from the ball to Target divided by 25.
-    /// </summary>
-    public float TIME_TRAVEL;
-    public bool FAILED;
-    /// <summary>
-    /// Time of the tap; each hit method overwrites it while pulling it toward PERFECTTIME, so the
-    /// raw value is first copied to a local.
-    /// </summary>
-    public float TIMEATCLICK;
-    /// <summary>
-    /// The ideal tap time; grading looks only at the gap between it and the adjusted TIMEATCLICK.
-    /// </summary>
-    public float PERFECTTIME;
-    /// <summary>
-    /// Shot bonus from the timing grade plus Strong / 150, capped at 0.95 for returns and 0.75 for
-    /// serves.
-    /// </summary>
-    public float BONUSTIME;
-    /// <summary>
-    /// Written when a shot is forced out: 2 by the player hit methods, 1 by the computer serve.
-    /// </summary>
-    public int persionisgonnatowin;
-    /// <summary>
-    /// Tutorial step, read only by PLAYER1RETURN when howtoplay is set; steps 6 and 9 change the
-    /// shot.
-    /// </summary>
-    public int phasehowtoplay;
-    public bool computerNetRushing;
-    GameManager GAMEMANAGER;
-    /// <summary>
-    /// Percent compared with a roll of 0 to 99; in online play a roll at or below it gives the
-    /// computer serve the top bonus.
-    /// </summary>
-    public float chance;
-    /// <summary>
-    /// Landing point of the current shot; every path ends by setting y to 0.07, except the tutorial
-    /// serve, which uses 0.1.
-    /// </summary>
-    public Vector3 Target;
-    /// <summary>
-    /// Turned on by PLAYER2RETURN when the swipe's normalized z is below -0.7.
-    /// </summary>
-    public Toggle Player1NetRushing;
-    public float z;
-    /// <summary>
-    /// mx and mix are averaged into the swipe's x, and my and miy into its z.
-    /// </summary>
-    public float mx;
-    public float my;
-    public float mix;
-    public float miy;
-    /// <summary>
-    /// Out-of-court flag; early hits raise it, and the out walks below use it as their loop
-    /// condition.
-    /// </summary>
-    public bool OUT;
-    /// <summary>
-    /// Template label: each hit fills it in, clones it under canvas1 and hides it again.
-    /// </summary>
-    public Text howgood;
+    // The fields are declared in SceneControllerOnlineFinal.cs; those this part relies on:
+    // gonnaToCollideWithNet: Set when a hit is graded so late, or in some cases so early, that the
+    // ball goes into the net; returns clear it before grading.
+    // TIME_TRAVEL: Flight time written by UpT: distance from the ball to Target divided by 25.
+    // TIMEATCLICK: Time of the tap; each hit method overwrites it while pulling it toward
+    // PERFECTTIME, so the raw value is first copied to a local.
+    // PERFECTTIME: The ideal tap time; grading looks only at the gap between it and the adjusted
+    // TIMEATCLICK.
+    // BONUSTIME: Shot bonus from the timing grade plus Strong / 150, capped at 0.95 for returns and
+    // 0.75 for serves.
+    // persionisgonnatowin: Written when a shot is forced out: 2 by the player hit methods, 1 by the
+    // computer serve.
+    // phasehowtoplay: Tutorial step, read only by PLAYER1RETURN when howtoplay is set; steps 6 and
+    // 9 change the shot.
+    // chance: Percent compared with a roll of 0 to 99; in online play a roll at or below it gives
+    // the computer serve the top bonus.
+    // Target: Landing point of the current shot; every path ends by setting y to 0.07, except the
+    // tutorial serve, which uses 0.1.
+    // Player1NetRushing: Turned on by PLAYER2RETURN when the swipe's normalized z is below -0.7.
+    // mx, my, mix, miy: mx and mix are averaged into the swipe's x, and my and miy into its z.
+    // OUT: Out-of-court flag; early hits raise it, and the out walks below use it as their loop
+    // condition.
+    // howgood: Template label: each hit fills it in, clones it under canvas1 and hides it again.
 
     private void UpT()
     {
@@ -493,9 +445,9 @@ public class SceneControllerOnlineFinal : MonoBehaviour
             howgood.text = "GOOD";
             howgood.gameObject.SetActive(true);
 
-            Text howgoodtmp = Instantiate(howgood, howgood.transform.position, howgood.transform.rotation);
-            Destroy(howgoodtmp, 0.75f);
-            howgoodtmp.transform.SetParent(canvas1.transform);
+            Text tutorialtmp = Instantiate(howgood, howgood.transform.position, howgood.transform.rotation);
+            Destroy(tutorialtmp, 0.75f);
+            tutorialtmp.transform.SetParent(canvas1.transform);
             howgood.gameObject.SetActive(false);
             return;
         }
