@@ -57,4 +57,57 @@ public class GameManager : MonoBehaviour
     public int p2firstservecount;
     public int p2firstservesuccesscount;
     public int p2pointwon;
+
+    // points played in the current game, which set the side the server stands on
+    int pointsInGame;
+
+    // Scores the point the scene has given: the point to its winner, the game with the serve
+    // passing to the other player, the side for the next point, and the set once a player
+    // reaches reachToWin games. Then a new point is pending.
+    void Update()
+    {
+        if (WhoWinLastPoint != 1 && WhoWinLastPoint != 2)
+            return;
+        bool player1Won = WhoWinLastPoint == 1;
+        int serverPoint = Player1Turn ? Player1CurrentPoint : Player2CurrentPoint;
+        int receiverPoint = Player1Turn ? Player2CurrentPoint : Player1CurrentPoint;
+        // a break point: the receiver at 40 with the server below, or at 50 against 40
+        if ((receiverPoint == 40 && serverPoint < 40) || (receiverPoint == 50 && serverPoint == 40))
+        {
+            bool converted = player1Won != Player1Turn;
+            if (Player1Turn)
+            {
+                p2breakpointcount++;
+                if (converted) p2breakpointsuccesscount++;
+            }
+            else
+            {
+                p1breakpointcount++;
+                if (converted) p1breakpointsuccesscount++;
+            }
+        }
+        if (player1Won) p1pointwon++;
+        else p2pointwon++;
+
+        int won = player1Won ? Player1CurrentPoint : Player2CurrentPoint;
+        int lost = player1Won ? Player2CurrentPoint : Player1CurrentPoint;
+        pointsInGame++;
+        if (won == 50 || (won == 40 && lost < 40))
+        {
+            won = lost = 0;
+            pointsInGame = 0;
+            Player1Turn = !Player1Turn;
+            if (player1Won && ++Player1NumberCurrentWonGames == reachToWin) Player1CurrentWonSets++;
+            if (!player1Won && ++Player2NumberCurrentWonGames == reachToWin) Player2CurrentWonSets++;
+        }
+        else if (lost == 50)
+            lost = 40;
+        else
+            won = won == 30 ? 40 : won == 40 ? 50 : won + 15;
+        Player1CurrentPoint = player1Won ? won : lost;
+        Player2CurrentPoint = player1Won ? lost : won;
+        STANDINRIGHT = pointsInGame % 2 == 0;
+        WhoWinLastPoint = 3;
+        NewPoint = true;
+    }
 }
