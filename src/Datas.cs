@@ -2,8 +2,11 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 // The scene's network object: each player's Ready, kept on the host and synced to the client.
+// Once both are set, each device's scene controller starts the match, once.
 public class Datas : NetworkBehaviour
 {
+    bool started;
+
     [SyncVar]
     public bool matchreadyserver;
     [SyncVar]
@@ -19,5 +22,14 @@ public class Datas : NetworkBehaviour
     {
         get { return matchreadyclient; }
         set { SetSyncVar("matchreadyclient", value); }
+    }
+
+    void Update()
+    {
+        if (matchreadyserver && matchreadyclient && !started)
+        {
+            started = true;
+            FindObjectOfType<SceneControllerOnlineFinal>().ready();
+        }
     }
 }

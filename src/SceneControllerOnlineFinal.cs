@@ -602,5 +602,5 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
     public float timedidupdate;
     public float deltaupdate;
 
-    bool isReachedDestination = false;
+    public bool isReachedDestination = false;
 }

@@ -1,9 +1,14 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
+using UnityEngine.Networking;
 
 // One device's match scene, built by the start as the program builds it, run in this process
-// with what it prints kept for the test.
+// with what it prints kept for the test. With a peer, the other device is a start process of its
+// own, joined through the transport, and this one runs at the pace of real time.
 public sealed class Device : IDisposable
 {
     readonly TextWriter console = Console.Out;
@@ -11,13 +16,31 @@ public sealed class Device : IDisposable
     public readonly SceneControllerOnlineFinal scene;
     public readonly GameManager gm;
     public readonly Touchscreen screen;
+    public readonly Peer peer;
 
-    public Device(MatchSettings settings = null, Action<GameManager> menu = null)
+    public Device(MatchSettings settings = null, Action<GameManager> menu = null, bool withPeer = false)
     {
         Engine.Reset();
         PlayerPrefs.file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+        settings = settings ?? new MatchSettings();
+        if (withPeer && settings.whoIAm == 1)
+        {
+            NetworkManager.networkPort = 0;
+            NetworkManager.StartHost();
+            peer = new Peer("client", NetworkManager.networkPort);
+            for (int i = 0; i < 200 && !NetworkManager.isConnected; i++) Thread.Sleep(50);
+        }
+        else if (withPeer)
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            NetworkManager.networkPort = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            peer = new Peer("host", NetworkManager.networkPort);
+            NetworkManager.StartClient();
+        }
         Console.SetOut(output);
-        scene = MatchScene.Build(settings ?? new MatchSettings());
+        scene = MatchScene.Build(settings);
         gm = GameObject.Find("GameManager").GetComponent<GameManager>();
         menu?.Invoke(gm);
         screen = new Touchscreen(scene);
@@ -33,6 +56,7 @@ public sealed class Device : IDisposable
         {
             screen.BeforeFrame();
             Engine.Step();
+            if (peer != null) Thread.Sleep(20);
         }
     }
 
@@ -64,6 +88,7 @@ public sealed class Device : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        peer?.Dispose();
         File.Delete(PlayerPrefs.file);
         Engine.Reset();
     }
