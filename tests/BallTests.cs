@@ -74,13 +74,13 @@ public class BallTests
         Assert.Equal(6.13f, Bounce().transform.position.z, 3);
         Assert.Equal(2f, rb.velocity.y, 3);
 
-        // An out ball's shadow is not clamped; near the net the ball keeps its own fall.
+        // An out ball's shadow is not clamped; near the net the rebound keeps its own height.
         Floor();
         Flags(true, true, 0.05f, 3f);
         rb = Ball(new Vector3(6f, 0.5f, 2f), new Vector3(1f, 0f, 0f));
         Vector3 shade = Bounce().transform.position;
         Assert.True(shade.x > 6f && shade.z == 2f);
-        Assert.True(rb.velocity.y < -2.5f);
+        Assert.True(rb.velocity.y > 2.5f && rb.velocity.y < 3.5f);
         Assert.Equal(0.75f, rb.velocity.x, 3);
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: plain physics. Bodies that are not kinematic fall under gravity
-// and move by their velocity; a body's box entering a still box calls OnCollisionEnter with the
-// contact point and normal; Raycast finds the nearest box on the masked layers.
+// and move by their velocity; a body's box entering a still box bounces off its face and calls
+// OnCollisionEnter; Raycast finds the nearest box on the masked layers.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -92,19 +92,25 @@ namespace UnityEngine
             }
         }
 
-        // The face crossed is the one on the axis where the body was furthest apart before. The
-        // body goes on as it moves: what a contact does to it is left to its scripts.
+        // The face crossed is the one on the axis where the body was furthest apart before.
         static void Collide(Rigidbody body, BoxCollider own, BoxCollider box, Vector3 before, Vector3 other, Vector3 half)
         {
-            Vector3 gap = own.Center(before) - other, normal = Vector3.zero, point = own.Center(body.transform.position);
+            Vector3 gap = own.Center(before) - other;
             int axis = 0;
             for (int i = 1; i < 3; i++)
                 if (Mathf.Abs(gap[i]) - half[i] > Mathf.Abs(gap[axis]) - half[axis]) axis = i;
-            normal[axis] = gap[axis] >= 0f ? 1f : -1f;
+            float side = gap[axis] >= 0f ? 1f : -1f;
+            Vector3 position = body.transform.position, normal = Vector3.zero, velocity = body.velocity;
+            normal[axis] = side;
+            position[axis] = other[axis] + side * half[axis] - own.center[axis];
+            body.transform.position = position;
+            if (velocity[axis] * side < 0f) velocity[axis] = -velocity[axis];
+            body.velocity = velocity;
+            Vector3 point = own.Center(position);
             for (int i = 0; i < 3; i++)
-                point[i] = i == axis ? other[i] + normal[i] * box.size[i] / 2f : Mathf.Clamp(point[i], other[i] - box.size[i] / 2f, other[i] + box.size[i] / 2f);
+                point[i] = i == axis ? other[i] + side * box.size[i] / 2f : Mathf.Clamp(point[i], other[i] - box.size[i] / 2f, other[i] + box.size[i] / 2f);
             var contact = new[] { new ContactPoint { point = point, normal = normal } };
-            foreach (MonoBehaviour b in body.gameObject.components.OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour b in body.gameObject.components.ToArray().OfType<MonoBehaviour>())
                 if (b.enabled) Engine.Call(b, "OnCollisionEnter", new Collision { contacts = contact, gameObject = box.gameObject });
         }
 
