@@ -11,6 +11,8 @@ public class MatchSettings
     public int court = 1;
     public int reachToWin = 6;
     public bool online = true;
+    public float goal = 50f;
+    public float strong = 50f;
 }
 
 public static class MatchScene
@@ -35,6 +37,8 @@ public static class MatchScene
         gm.isOnline = settings.online;
         gm.typeOfCourt = settings.court;
         gm.reachToWin = settings.reachToWin;
+        gm.Player1_Goal = gm.Player2_Goal = settings.goal;
+        gm.Player1_Strong = gm.Player2_Strong = settings.strong;
         gm.Player1_Name = "Player 1";
         gm.Player2_Name = "Player 2";
         gm.Player1CurrentCharacter = Character("Player1Character");

@@ -11,7 +11,7 @@ using UnityEngine.Networking;
 
 public static class Program
 {
-    const string usage = "usage: start host|client [--port N] [--address A] [--prefs FILE] [--court 1-3] [--reach N] [--offline]";
+    const string usage = "usage: start host|client [--port N] [--address A] [--prefs FILE] [--court 1-3] [--reach N] [--goal N] [--strong N] [--offline]";
 
     public static int Main(string[] args)
     {
@@ -28,6 +28,8 @@ public static class Program
                 case "--prefs": PlayerPrefs.file = args[++i]; break;
                 case "--court": settings.court = int.Parse(args[++i]); break;
                 case "--reach": settings.reachToWin = int.Parse(args[++i]); break;
+                case "--goal": settings.goal = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
+                case "--strong": settings.strong = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
                 case "--offline": settings.online = false; break;
                 default: Console.Error.WriteLine(usage); return 2;
             }

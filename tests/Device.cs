@@ -18,7 +18,7 @@ public sealed class Device : IDisposable
     public readonly Touchscreen screen;
     public readonly Peer peer;
 
-    public Device(MatchSettings settings = null, Action<GameManager> menu = null, bool withPeer = false)
+    public Device(MatchSettings settings = null, Action<GameManager> menu = null, bool withPeer = false, params string[] peerOptions)
     {
         Engine.Reset();
         PlayerPrefs.file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
@@ -27,7 +27,7 @@ public sealed class Device : IDisposable
         {
             NetworkManager.networkPort = 0;
             NetworkManager.StartHost();
-            peer = new Peer("client", NetworkManager.networkPort);
+            peer = new Peer("client", NetworkManager.networkPort, peerOptions);
             for (int i = 0; i < 200 && !NetworkManager.isConnected; i++) Thread.Sleep(50);
         }
         else if (withPeer)
@@ -36,7 +36,7 @@ public sealed class Device : IDisposable
             free.Start();
             NetworkManager.networkPort = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
-            peer = new Peer("host", NetworkManager.networkPort);
+            peer = new Peer("host", NetworkManager.networkPort, peerOptions);
             NetworkManager.StartClient();
         }
         Console.SetOut(output);

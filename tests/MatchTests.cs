@@ -136,4 +136,26 @@ public class MatchTests
         Assert.Equal(100 + coins, PlayerPrefs.GetInt("mycoins"));
         Assert.Equal(1000 + ranking, PlayerPrefs.GetInt("mymmr"));
     }
+
+    [Theory]
+    [InlineData(0.12f, "swipe 640 200 640 500", 1, "LATE")]
+    [InlineData(-0.25f, "swipe 640 200 940 400", 2, "EARLY")]
+    public void RallyBallIntoTheNetOrOutGivesBothDevicesTheSamePoint(float swingAfterPerfect, string swipe, int winner, string grade)
+    {
+        // A late return goes into the net, the point to the other side; an early slanted one
+        // goes out, the point to the player the shot set.
+        using var d = new Device(new MatchSettings { whoIAm = 2, goal = 0f, strong = 0f }, null, true, "--goal", "0", "--strong", "0");
+        Ready(d);
+        d.peer.Do("tap 640 300");
+        d.peer.Do("wait 0.5");
+        d.peer.Do("swipe 640 200 700 500");
+        Assert.True(d.RunUntil(() => !d.scene.FIRST_STAGE && !d.scene.Player1HittingTurn, 3f));
+        Assert.True(d.RunUntil(() => d.scene.isReachedDestination, 1f));
+        Assert.True(d.RunUntil(() => Time.time >= d.scene.PERFECTTIME + swingAfterPerfect - 0.02f, 1f));
+        d.Do(swipe);
+
+        Assert.True(d.RunUntil(() => d.printed.Contains("howgood: " + grade), 1f));
+        Assert.True(d.RunUntil(() => (winner == 1 ? d.gm.Player1CurrentPoint : d.gm.Player2CurrentPoint) == 15, 5f));
+        Assert.True(d.peer.Printed("player" + winner + "point: 15"));
+    }
 }

@@ -11,10 +11,12 @@ public sealed class Peer : IDisposable
     readonly StringBuilder output = new StringBuilder();
     readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
 
-    public Peer(string role, int port)
+    public Peer(string role, int port, params string[] options)
     {
         var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
         foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "start.dll"), role, "--port", port.ToString(), "--prefs", prefs })
+            start.ArgumentList.Add(a);
+        foreach (string a in options)
             start.ArgumentList.Add(a);
         process = Process.Start(start);
         process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };

@@ -87,7 +87,7 @@ public class SceneTests
     [Fact]
     public void EarlyServeOffTheCourtGetsALandingMarkerAtItsTarget()
     {
-        using var d = new Device(null, gm => gm.Player1_Goal = 0f);
+        using var d = new Device(new MatchSettings { goal = 0f });
         d.StartMatch();
         d.Serve(0.2f, "swipe 700 300 400 320");
         Assert.Contains("howgood: EARLY", d.printed);
@@ -153,5 +153,90 @@ public class SceneTests
         Assert.Same(d.scene.canvas1.transform, bubble.transform.parent);
         d.Run(2.5f);
         Assert.Null(GameObject.Find("message(Clone)"));
+    }
+
+    [Fact]
+    public void LateServeGoesIntoTheNetDropsBackAndIsAFault()
+    {
+        using var d = new Device(new MatchSettings { goal = 0f, strong = 0f });
+        d.StartMatch();
+        d.Serve(0.72f);
+        Assert.Contains("howgood: LATE", d.printed);
+        Assert.True(d.scene.gonnaToCollideWithNet && d.scene.FAILED);
+
+        Assert.True(d.RunUntil(() => d.scene.didCollideWithNet, 2f));
+        Assert.InRange(d.scene.rb.velocity.magnitude, 1.8f, 2.2f);
+        Assert.True(d.scene.rb.velocity.z < 0f);
+        Assert.Contains("fault_text: Fault", d.printed);
+        d.Run(2.1f);
+        Assert.True(d.scene.FIRST_STAGE);
+        Assert.Equal(1, d.scene.number_of_fail);
+    }
+
+    [Fact]
+    public void EarlyServeOutIsAFault()
+    {
+        using var d = new Device(new MatchSettings { goal = 0f });
+        d.StartMatch();
+        d.Serve(0.2f);
+        Assert.Contains("howgood: EARLY", d.printed);
+        Assert.True(d.scene.OUT && d.scene.FAILED);
+
+        Assert.True(d.RunUntil(() => d.printed.Contains("fault_text: Fault"), 2f));
+        Assert.True(Time.time >= d.scene.PERFECTTIME + 0.1667f);
+        d.Run(2.1f);
+        Assert.True(d.scene.FIRST_STAGE);
+        Assert.Equal(1, d.scene.number_of_fail);
+    }
+
+    [Theory]
+    [InlineData(50f, "swipe 640 200 700 500", "Ready1|Ready2")]
+    [InlineData(0f, "swipe 640 200 900 260", "return123")]
+    public void ReceiverRunsToItsSpotAndTakesAReadyPoseOrStretches(float speed, string swipe, string pose)
+    {
+        using var d = new Device(null, gm => gm.Player2_Speed = speed);
+        d.StartMatch();
+        d.Serve(0.5f, swipe);
+        d.Run(0.5f);
+
+        Assert.Matches("^(" + pose + ")$", d.scene.PLAYER2.GetComponent<Animator>().playedState);
+        Assert.Equal(speed > 0f, d.scene.isReachedDestination);
+        Assert.InRange(Vector3.Distance(d.scene.PLAYER1.transform.position, d.scene.PLAYER1DESTINATION), 0f, 0.05f);
+    }
+
+    [Fact]
+    public void TutorialPromptsAtReadyHidesAtTheTossAndRatesTheFirstServeGood()
+    {
+        using var d = new Device(null, gm => PlayerPrefs.SetInt("howtoplay", 1));
+        d.Run(0.1f);
+        d.scene.ready();
+        d.Run(0.5f);
+        Assert.True(d.scene.howtoplaytext.gameObject.activeInHierarchy && d.scene.howtoplayimage.gameObject.activeInHierarchy);
+        Assert.DoesNotContain("Serve Player 1", d.printed);
+
+        d.Do("tap 640 300");
+        d.Run(0.1f);
+        Assert.False(d.scene.howtoplaytext.gameObject.activeInHierarchy || d.scene.howtoplayimage.gameObject.activeInHierarchy);
+        d.Run(1.5f);
+        d.Do("swipe 640 200 700 500");
+        d.Run(0.4f);
+        Assert.Equal(new Vector3(-1.4f, 0.1f, 5.8f), d.scene.Target);
+        Assert.Contains("howgood: GOOD", d.printed);
+    }
+
+    [Fact]
+    public void SmoothLookAtCachesItsTransformAndMovesNothing()
+    {
+        Engine.Reset();
+        var camera = new GameObject("Camera");
+        camera.transform.position = new Vector3(1f, 2f, 3f);
+        SmoothLookAt look = camera.AddComponent<SmoothLookAt>();
+        look.target = new GameObject("Target").transform;
+        for (int i = 0; i < 25; i++) Engine.Step();
+
+        var cached = typeof(SmoothLookAt).GetField("_myTransform", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.Same(camera.transform, cached.GetValue(look));
+        Assert.Equal(new Vector3(1f, 2f, 3f), camera.transform.position);
+        Assert.Equal(Quaternion.identity, camera.transform.rotation);
     }
 }
