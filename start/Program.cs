@@ -50,10 +50,10 @@ public static class Program
         var clock = Stopwatch.StartNew();
         for (long frame = 1; ; frame++)
         {
-            while (lines.TryTake(out string line))
-                if (line == null || !screen.Apply(line)) { PlayerPrefs.Save(); return 0; }
             screen.BeforeFrame();
             Engine.Step();
+            while (lines.TryTake(out string line))
+                if (line == null || !screen.Apply(line)) { PlayerPrefs.Save(); return 0; }
             long wait = frame * 20 - clock.ElapsedMilliseconds;
             if (wait > 0) Thread.Sleep((int)wait);
         }
