@@ -193,7 +193,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Transform parent { get; internal set; }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 

@@ -44,7 +44,6 @@ namespace UnityEngine
     public class Collision
     {
         public ContactPoint[] contacts;
-        public GameObject gameObject;
     }
 
     public struct RaycastHit
@@ -111,7 +110,7 @@ namespace UnityEngine
                 point[i] = i == axis ? other[i] + side * box.size[i] / 2f : Mathf.Clamp(point[i], other[i] - box.size[i] / 2f, other[i] + box.size[i] / 2f);
             var contact = new[] { new ContactPoint { point = point, normal = normal } };
             foreach (MonoBehaviour b in body.gameObject.components.ToArray().OfType<MonoBehaviour>())
-                if (b.enabled) Engine.Call(b, "OnCollisionEnter", new Collision { contacts = contact, gameObject = box.gameObject });
+                if (b.enabled) Engine.Call(b, "OnCollisionEnter", new Collision { contacts = contact });
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
