@@ -76,13 +76,14 @@ public sealed class Device : IDisposable
         Run(2.2f);
     }
 
-    // Player 1's toss and, after the given delay, the swipe from the serving spot.
+    // Player 1's toss and, after the given delay, the swipe from the serving spot, run until the
+    // serve is made or faulted.
     public void Serve(float swipeAfter, string swipe = "swipe 640 200 700 500")
     {
         Do("tap 640 300");
         Run(swipeAfter);
         Do(swipe);
-        Run(0.4f);
+        RunUntil(() => !scene.FIRST_STAGE || scene.FAILED, 0.4f);
     }
 
     public void Dispose()

@@ -28,15 +28,15 @@ public class MatchTests
         return new Vector3(F(1), F(2), F(3));
     }
 
-    static void AssertNear(Vector3 expected, Vector3 actual) => Assert.InRange(Vector3.Distance(expected, actual), 0f, 0.01f);
-
-    static void HostServes(Device d)
+    // The peer, player 1 on the host, tosses and swipes half a second later.
+    static void PeerServes(Device d)
     {
-        d.Do("tap 640 300");
-        d.Run(0.5f);
-        d.Do("swipe 640 200 700 500");
-        Assert.True(d.RunUntil(() => !d.scene.FIRST_STAGE, 1f));
+        d.peer.Do("tap 640 300");
+        d.peer.Do("wait 0.5");
+        d.peer.Do("swipe 640 200 700 500");
     }
+
+    static void AssertNear(Vector3 expected, Vector3 actual) => Assert.InRange(Vector3.Distance(expected, actual), 0f, 0.01f);
 
     [Fact]
     public void ReadyOnBothDevicesStartsBothAndTheKeepaliveHoldsThem()
@@ -57,9 +57,7 @@ public class MatchTests
     {
         using var d = new Device(new MatchSettings { whoIAm = 2 }, withPeer: true);
         Ready(d);
-        d.peer.Do("tap 640 300");
-        d.peer.Do("wait 0.5");
-        d.peer.Do("swipe 640 200 700 500");
+        PeerServes(d);
         Assert.True(d.RunUntil(() => !d.scene.FIRST_STAGE, 3f));
         d.Run(0.04f);
 
@@ -75,7 +73,7 @@ public class MatchTests
     {
         using var d = new Device(withPeer: true);
         Ready(d);
-        HostServes(d);
+        d.Serve(0.5f);
         d.peer.Do("swipe 640 200 600 500");
         Assert.True(d.RunUntil(() => d.peer.printed.Contains("dfdfdfd"), 2f));
         d.Run(0.04f);
@@ -90,7 +88,7 @@ public class MatchTests
     {
         using var d = new Device(withPeer: true);
         Ready(d);
-        HostServes(d);
+        d.Serve(0.5f);
         Assert.True(d.RunUntil(() => d.gm.Player1CurrentPoint == 15, 4f));
         Assert.True(d.peer.Printed("player1point: 15"));
         Assert.Contains("howgood: LATE", d.printed);
@@ -103,7 +101,7 @@ public class MatchTests
     {
         using var d = new Device(withPeer: true);
         Ready(d);
-        HostServes(d);
+        d.Serve(0.5f);
         Assert.True(d.RunUntil(() => d.scene.messagepanel.activeInHierarchy, 4f));
         Assert.True(d.peer.Printed("phrase1Text: "));
 
@@ -146,9 +144,7 @@ public class MatchTests
         // goes out, the point to the player the shot set.
         using var d = new Device(new MatchSettings { whoIAm = 2, goal = 0f, strong = 0f }, null, true, "--goal", "0", "--strong", "0");
         Ready(d);
-        d.peer.Do("tap 640 300");
-        d.peer.Do("wait 0.5");
-        d.peer.Do("swipe 640 200 700 500");
+        PeerServes(d);
         Assert.True(d.RunUntil(() => !d.scene.FIRST_STAGE && !d.scene.Player1HittingTurn, 3f));
         Assert.True(d.RunUntil(() => d.scene.isReachedDestination, 1f));
         Assert.True(d.RunUntil(() => Time.time >= d.scene.PERFECTTIME + swingAfterPerfect - 0.02f, 1f));

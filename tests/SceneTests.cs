@@ -121,14 +121,16 @@ public class SceneTests
     [Fact]
     public void BoostIsRefusedWithoutEnoughEnergyOrOnline()
     {
-        using var offline = new Device(new MatchSettings { online = false });
-        PlayerPrefs.SetInt("myenergy", 40);
-        offline.Run(0.1f);
-        offline.Do("boost 2");
-        offline.Do("boost 1");
-        offline.Do("boost 1");
-        Assert.Equal(50f, offline.gm.Player1_Goal_TMP);
-        Assert.Equal(20, PlayerPrefs.GetInt("myenergy"));
+        using (var offline = new Device(new MatchSettings { online = false }))
+        {
+            PlayerPrefs.SetInt("myenergy", 40);
+            offline.Run(0.1f);
+            offline.Do("boost 2");
+            offline.Do("boost 1");
+            offline.Do("boost 1");
+            Assert.Equal(50f, offline.gm.Player1_Goal_TMP);
+            Assert.Equal(20, PlayerPrefs.GetInt("myenergy"));
+        }
 
         using var online = new Device();
         PlayerPrefs.SetInt("myenergy", 40);
