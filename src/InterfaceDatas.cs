@@ -348,7 +348,7 @@ public class InterfaceDatas : NetworkBehaviour
         SceneControllerOnlineFinal.yCollision = (s.rb.velocity.y - 9.81f * TIME_TRAVEL) * -0.75f;
         s.timeToCollide = Time.time + TIME_TRAVEL;
         s.PERFECTTIME = Time.time + TIME_TRAVEL + perfectAreaTime - 0.1667f;
-        if (OUT) s.persionisgonnatowin = 2;
+        if (OUT) s.persionisgonnatowin = s.Player1HittingTurn ? 2 : 1;
         s.isServe = serve;
         if (serve)
         {

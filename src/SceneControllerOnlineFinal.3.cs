@@ -21,8 +21,8 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
     // TIMEATCLICK.
     // BONUSTIME: Shot bonus from the timing grade plus Strong / 150, capped at 0.95 for returns and
     // 0.75 for serves.
-    // persionisgonnatowin: Written when a shot is forced out: 2 by the player hit methods, 1 by the
-    // computer serve.
+    // persionisgonnatowin: Written when a shot is forced out: 1 by PLAYER2RETURN and the computer
+    // serve, 2 by the other player hit methods.
     // phasehowtoplay: Tutorial step, read only by PLAYER1RETURN when howtoplay is set; steps 6 and
     // 9 change the shot.
     // chance: Percent compared with a roll of 0 to 99; in online play a roll at or below it gives
@@ -227,7 +227,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                 if (Target.x < -3.8f || Target.x > 3.95f || Target.z < -12.5f || Target.z > 0f)
                 {
                     OUT = true;
-                    persionisgonnatowin = 2;
+                    persionisgonnatowin = 1;
                 }
                 addition *= 2f;
             }

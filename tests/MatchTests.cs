@@ -137,11 +137,11 @@ public class MatchTests
 
     [Theory]
     [InlineData(0.12f, "swipe 640 200 640 500", 1, "LATE")]
-    [InlineData(-0.25f, "swipe 640 200 940 400", 2, "EARLY")]
+    [InlineData(-0.25f, "swipe 640 200 940 400", 1, "EARLY")]
     public void RallyBallIntoTheNetOrOutGivesBothDevicesTheSamePoint(float swingAfterPerfect, string swipe, int winner, string grade)
     {
-        // A late return goes into the net, the point to the other side; an early slanted one
-        // goes out, the point to the player the shot set.
+        // A late return goes into the net and an early slanted one goes out: either way the point
+        // goes to the other side.
         using var d = new Device(new MatchSettings { whoIAm = 2, goal = 0f, strong = 0f }, null, true, "--goal", "0", "--strong", "0");
         Ready(d);
         PeerServes(d);
