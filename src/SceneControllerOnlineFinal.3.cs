@@ -669,8 +669,8 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
     /// <summary>
     /// Serve by player 2: like PLAYER1SERVE but with no tutorial branch. The swipe is mirrored on x
     /// and z after its default is chosen, then cast from (-1,0,-5) onto layer 18 or from (1,0,-5)
-    /// onto layer 17. Timing, scatter and out bounds read Player1_Goal_TMP, Player1_Strong_TMP and
-    /// PLAYER1's position.
+    /// onto layer 17. Timing, scatter and bonus read Player2_Goal and Player2_Strong, and the out
+    /// walk's box, at z -6.8 to 0, is picked by PLAYER2's side.
     /// </summary>
     private void PLAYER2SERVE()
     {
@@ -783,7 +783,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         }
         if (TIMEATCLICK <= PERFECTTIME)
         {
-            TIMEATCLICK += Mathf.Min(1, GAMEMANAGER.Player1_Goal_TMP / 100f) * 0.1667f;
+            TIMEATCLICK += Mathf.Min(1, GAMEMANAGER.Player2_Goal / 100f) * 0.1667f;
             if (TIMEATCLICK > PERFECTTIME)
             {
                 TIMEATCLICK = PERFECTTIME;
@@ -791,7 +791,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         }
         else
         {
-            TIMEATCLICK -= Mathf.Min(1, GAMEMANAGER.Player1_Goal_TMP / 100f) * 0.1667f;
+            TIMEATCLICK -= Mathf.Min(1, GAMEMANAGER.Player2_Goal / 100f) * 0.1667f;
             if (TIMEATCLICK < PERFECTTIME)
             {
                 TIMEATCLICK = PERFECTTIME;
@@ -843,9 +843,9 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         howgoodtmp.transform.SetParent(canvas1.transform);
         howgood.gameObject.SetActive(false);
         Vector3 diffrence = moveDirection.normalized;
-        Vector3 addition = diffrence * UnityEngine.Random.Range(0, 1 - Mathf.Min(1f, GAMEMANAGER.Player1_Goal_TMP / 100f)) * 2;
+        Vector3 addition = diffrence * UnityEngine.Random.Range(0, 1 - Mathf.Min(1f, GAMEMANAGER.Player2_Goal / 100f)) * 2;
         Target = hitz.point - addition;
-        BONUSTIME += GAMEMANAGER.Player1_Strong_TMP / 150f;
+        BONUSTIME += GAMEMANAGER.Player2_Strong / 150f;
         BONUSTIME = Mathf.Min(BONUSTIME, 0.75f);
         if (OUT && !gonnaToCollideWithNet)
         {
@@ -857,9 +857,9 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             while (OUT == false)
             {
                 Target += addition;
-                if (PLAYER1.transform.position.x > 0)
+                if (PLAYER2.transform.position.x > 0)
                 {
-                    if (Target.x < -3.8f || Target.x > 0.17f || Target.z > 6.8 || Target.z < 0f)
+                    if (Target.x < -3.8f || Target.x > 0.17f || Target.z < -6.8f || Target.z > 0f)
                     {
                         OUT = true;
                         persionisgonnatowin = 2;
@@ -867,7 +867,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                 }
                 else
                 {
-                    if (Target.x > 3.95f || Target.x < -0.17f || Target.z > 6.8f || Target.z < 0f)
+                    if (Target.x > 3.95f || Target.x < -0.17f || Target.z < -6.8f || Target.z > 0f)
                     {
                         OUT = true;
                         persionisgonnatowin = 2;

@@ -191,6 +191,18 @@ public class SceneTests
         Assert.Equal(1, d.scene.number_of_fail);
     }
 
+    [Fact]
+    public void PlayerTwosEarlyServeIsGradedByItsOwnAimAndWalksOutOfTheServiceBox()
+    {
+        using var d = new Device(new MatchSettings { whoIAm = 2 }, gm => { gm.Player1Turn = false; gm.Player1_Goal = 100f; gm.Player2_Goal = 0f; });
+        d.StartMatch();
+        d.Serve(0.2f);
+        Assert.Contains("howgood: EARLY", d.printed);
+        Assert.True(d.scene.OUT && d.scene.FAILED);
+        Vector3 target = d.scene.Target;
+        Assert.False(target.x >= -0.17f && target.x <= 3.95f && target.z >= -6.8f && target.z <= 0f);
+    }
+
     [Theory]
     [InlineData(50f, "swipe 640 200 700 500", "Ready1|Ready2")]
     [InlineData(0f, "swipe 640 200 900 260", "return123")]
