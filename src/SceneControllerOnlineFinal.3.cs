@@ -124,8 +124,8 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         {
             BONUSTIME = 0.56f;
             // Because moveDirection was mirrored above, this test holds when the swipe's own z was
-            // above 0.7, and it lowers the bonus.
-            if (moveDirection.z < -0.7f)
+            // below -0.7, a net rush, and it lowers the bonus.
+            if (moveDirection.z > 0.7f)
             {
                 BONUSTIME = 0.1f;
             }
@@ -137,7 +137,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         else if (Mathf.Abs(diff) < 0.01f)//GOOD
         {
             BONUSTIME = 0.4f;
-            if (moveDirection.z < -0.7f)
+            if (moveDirection.z > 0.7f)
             {
                 BONUSTIME = -0.3f;
             }
@@ -147,7 +147,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         else if (Mathf.Abs(diff) < 0.1f)//NOT BAD
         {
             BONUSTIME = 0.2f;
-            if (moveDirection.z < -0.7f)
+            if (moveDirection.z > 0.7f)
             {
                 BONUSTIME = -0.5f;
             }
@@ -175,12 +175,12 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             {
                 howgood.color = Color.green;
                 // Only the raw tap decides an early ball out: it must be more than 0.16 before
-                // PERFECTTIME, and in the mirrored z < -0.7 case the ball goes into the net
-                // instead.
+                // PERFECTTIME, and in the net-rush case (mirrored z > 0.7) the ball goes into the
+                // net instead.
                 if (msg < PERFECTTIME - 0.16f)
                 {
                     OUT = true;
-                    if (moveDirection.z < -0.7f)
+                    if (moveDirection.z > 0.7f)
                     {
                         OUT = false;
                         gonnaToCollideWithNet = true;

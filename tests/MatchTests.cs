@@ -136,6 +136,22 @@ public class MatchTests
     }
 
     [Theory]
+    [InlineData("swipe 640 200 640 500", 0.56f)]
+    [InlineData("swipe 640 500 640 200", 0.1f)]
+    public void PlayerTwosPerfectReturnLosesItsBonusOnlyWhenRushingTheNet(string swipe, float bonus)
+    {
+        using var d = new Device(new MatchSettings { whoIAm = 2, goal = 100f, strong = 0f }, null, true, "--goal", "0", "--strong", "0");
+        Ready(d);
+        PeerServes(d);
+        Assert.True(d.RunUntil(() => !d.scene.FIRST_STAGE && !d.scene.Player1HittingTurn, 3f));
+        Assert.True(d.RunUntil(() => d.scene.isReachedDestination, 1f));
+        d.Do(swipe);
+
+        Assert.True(d.RunUntil(() => d.printed.Contains("howgood: PERFECT"), 1f));
+        Assert.Equal(bonus, d.scene.BONUSTIME, 3);
+    }
+
+    [Theory]
     [InlineData(0.12f, "swipe 640 200 640 500", 1, "LATE")]
     [InlineData(-0.25f, "swipe 640 200 940 400", 1, "EARLY")]
     public void RallyBallIntoTheNetOrOutGivesBothDevicesTheSamePoint(float swingAfterPerfect, string swipe, int winner, string grade)
