@@ -412,7 +412,7 @@ public class InterfaceDatas : NetworkBehaviour
         s.howgood.text = "LATE";
         s.howgood.color = Color.black;
         Text item1 = Instantiate(s.howgood, s.howgood.transform.position, s.howgood.transform.rotation);
-        Destroy(item1, 0.75f);
+        Destroy(item1.gameObject, 0.75f);
         item1.transform.SetParent(s.canvas1.transform);
         s.howgood.gameObject.SetActive(false);
         // a missed serve is an ace for the server

@@ -694,7 +694,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                 Text item1 =
                                                         Instantiate(howgood, howgood.transform.position,
                                                                 howgood.transform.rotation);
-                                                Destroy(item1, 0.75f);
+                                                Destroy(item1.gameObject, 0.75f);
                                                 item1.transform.SetParent(canvas1.transform);
                                                 howgood.gameObject.SetActive(false);
                                                 // A missed serve counts as an ace for the server.
@@ -757,7 +757,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                 Text item1 =
                                                         Instantiate(howgood, howgood.transform.position,
                                                                 howgood.transform.rotation);
-                                                Destroy(item1, 0.75f);
+                                                Destroy(item1.gameObject, 0.75f);
                                                 item1.transform.SetParent(canvas1.transform);
                                                 howgood.gameObject.SetActive(false);
                                                 if (isServe)
@@ -3214,9 +3214,9 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                         PERFECTTIME = Time.time + TIME_TRAVEL +
                                                       timeNeedToStayInPerfecetAreaTry1 - 0.1667f;
 
-                                        if (DESTINATION.z > 17.5f)
+                                        if (DESTINATION.z < -17.5f)
                                         {
-                                                float newTargetZ = 17.5f - Target.z;
+                                                float newTargetZ = 17.5f + Target.z;
                                                 float maybenotFalls =
                                                         newTargetZ / Mathf.Abs(rb.velocity.z * 0.75f);
                                                 float maxTargetZ = yCollision / 9.81f;

@@ -195,7 +195,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         howgood.gameObject.SetActive(true);
         Text howgoodtmp = Instantiate(howgood, howgood.transform.position, howgood.transform.rotation);
         howgoodtmp.transform.SetParent(canvas1.transform);
-        Destroy(howgoodtmp, 0.75f);
+        Destroy(howgoodtmp.gameObject, 0.75f);
         howgood.gameObject.SetActive(false);
 
         // Scatter: diffrence is the unit vector from (0,0,-5.4) to the ray hit, and Target moves
@@ -369,7 +369,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         howgood.gameObject.SetActive(true);
         Text howgoodtmp = Instantiate(howgood, howgood.transform.position, howgood.transform.rotation);
         howgoodtmp.transform.SetParent(canvas1.transform);
-        Destroy(howgoodtmp, 0.75f);
+        Destroy(howgoodtmp.gameObject, 0.75f);
         howgood.gameObject.SetActive(false);
         Vector3 diffrence = hitz.point - new Vector3(0, 0, 5.4f);
         diffrence = diffrence.normalized;
@@ -446,7 +446,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             howgood.gameObject.SetActive(true);
 
             Text tutorialtmp = Instantiate(howgood, howgood.transform.position, howgood.transform.rotation);
-            Destroy(tutorialtmp, 0.75f);
+            Destroy(tutorialtmp.gameObject, 0.75f);
             tutorialtmp.transform.SetParent(canvas1.transform);
             howgood.gameObject.SetActive(false);
             return;
@@ -615,7 +615,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         }
         howgood.gameObject.SetActive(true);
         Text howgoodtmp = Instantiate(howgood, howgood.transform.position, howgood.transform.rotation);
-        Destroy(howgoodtmp, 0.75f);
+        Destroy(howgoodtmp.gameObject, 0.75f);
         howgoodtmp.transform.SetParent(canvas1.transform);
         howgood.gameObject.SetActive(false);
         // Serve scatter runs along the swipe direction itself, up to 2 × (1 - Goal/100) units back
@@ -839,7 +839,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         }
         howgood.gameObject.SetActive(true);
         Text howgoodtmp = Instantiate(howgood, howgood.transform.position, howgood.transform.rotation);
-        Destroy(howgoodtmp, 0.75f);
+        Destroy(howgoodtmp.gameObject, 0.75f);
         howgoodtmp.transform.SetParent(canvas1.transform);
         howgood.gameObject.SetActive(false);
         Vector3 diffrence = moveDirection.normalized;
@@ -993,7 +993,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             }
         }
         Target.y = 0.07f;
-        if (UnityEngine.Random.Range(0, 5) > 4)
+        if (UnityEngine.Random.Range(0, 6) > 4)
         {
             gonnaToCollideWithNet = true;
         }

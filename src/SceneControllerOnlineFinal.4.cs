@@ -122,7 +122,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour {
 					Target.y = 0.07f;
 					Target.x = UnityEngine.Random.Range(-3.6f, -2);
 				}
-				origin = new Vector3(-2f, 0.07f, -5.4f);
+				origin = new Vector3(2f, 0.07f, -5.4f);
 			}
 
 			if (UnityEngine.Random.Range(0, 10) > 9) {
