@@ -18,7 +18,7 @@ public class BallOnCollisionEnter : MonoBehaviour {
 			}
 		}
 		H.y = 0.01f;
-		GameObject aShade = (GameObject)Instantiate(Shade, H, Quaternion.FromToRotation(Vector3.up, collision.contacts[0].normal));
+		GameObject aShade = Instantiate(Shade, H, Quaternion.FromToRotation(Vector3.up, collision.contacts[0].normal));
 		SceneController.hitted = false;
 		SceneControllerOnlineFinal.hitted = false;
 		Destroy(aShade, 1f);

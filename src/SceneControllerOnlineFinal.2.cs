@@ -30,10 +30,6 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                         GAMEMANAGER.Player2NumberCurrentWonGames && GAMEMANAGER.Player1CurrentPoint >
                                         GAMEMANAGER.Player2CurrentPoint))
                                 {
-                                        // mcc follows the full bet value in both branches but is
-                                        // not read afterwards.
-                                        int mcc = 0;
-
                                         int whichbet = PlayerPrefs.GetInt("whichbet");
                                         // Bet tiers run from 1 to 7. Any other value, including
                                         // the 0 returned when the key is missing, adds no coins
@@ -41,37 +37,30 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                         switch (whichbet)
                                         {
                                                 case 1:
-                                                        mcc += 200;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 200);
                                                         break;
                                                 case 2:
-                                                        mcc += 600;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 600);
                                                         break;
                                                 case 3:
-                                                        mcc += 1000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 1000);
                                                         break;
                                                 case 4:
-                                                        mcc += 2000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 2000);
                                                         break;
                                                 case 5:
-                                                        mcc += 20000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 20000);
                                                         break;
                                                 case 6:
-                                                        mcc += 200000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 200000);
                                                         break;
                                                 case 7:
-                                                        mcc += 2000000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 2000000);
                                                         break;
@@ -84,43 +73,34 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                 }
                                 else
                                 {
-                                        int mcc = 0;
-
                                         int whichbet = PlayerPrefs.GetInt("whichbet");
                                         switch (whichbet)
                                         {
                                                 case 1:
-                                                        mcc += 200;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 100);
                                                         break;
                                                 case 2:
-                                                        mcc += 600;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 300);
                                                         break;
                                                 case 3:
-                                                        mcc += 1000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 500);
                                                         break;
                                                 case 4:
-                                                        mcc += 2000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 1000);
                                                         break;
                                                 case 5:
-                                                        mcc += 20000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 10000);
                                                         break;
                                                 case 6:
-                                                        mcc += 200000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 100000);
                                                         break;
                                                 case 7:
-                                                        mcc += 2000000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 1000000);
                                                         break;
@@ -144,43 +124,34 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                         GAMEMANAGER.Player2NumberCurrentWonGames && GAMEMANAGER.Player1CurrentPoint <
                                         GAMEMANAGER.Player2CurrentPoint))
                                 {
-                                        int mcc = 0;
-
                                         int whichbet = PlayerPrefs.GetInt("whichbet");
                                         switch (whichbet)
                                         {
                                                 case 1:
-                                                        mcc += 200;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 200);
                                                         break;
                                                 case 2:
-                                                        mcc += 600;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 600);
                                                         break;
                                                 case 3:
-                                                        mcc += 1000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 1000);
                                                         break;
                                                 case 4:
-                                                        mcc += 2000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 2000);
                                                         break;
                                                 case 5:
-                                                        mcc += 20000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 20000);
                                                         break;
                                                 case 6:
-                                                        mcc += 200000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 200000);
                                                         break;
                                                 case 7:
-                                                        mcc += 2000000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 2000000);
                                                         break;
@@ -193,43 +164,34 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                 }
                                 else
                                 {
-                                        int mcc = 0;
-
                                         int whichbet = PlayerPrefs.GetInt("whichbet");
                                         switch (whichbet)
                                         {
                                                 case 1:
-                                                        mcc += 200;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 100);
                                                         break;
                                                 case 2:
-                                                        mcc += 600;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 300);
                                                         break;
                                                 case 3:
-                                                        mcc += 1000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 500);
                                                         break;
                                                 case 4:
-                                                        mcc += 2000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 1000);
                                                         break;
                                                 case 5:
-                                                        mcc += 20000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 10000);
                                                         break;
                                                 case 6:
-                                                        mcc += 200000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 100000);
                                                         break;
                                                 case 7:
-                                                        mcc += 2000000;
                                                         PlayerPrefs.SetInt("mycoins",
                                                                 PlayerPrefs.GetInt("mycoins") + 1000000);
                                                         break;
@@ -358,11 +320,11 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                         PLAYER1 =
                                 Instantiate(GAMEMANAGER.Player1CurrentCharacter, new Vector3(0, 0, 0),
                                         Quaternion.identity);
-                        PLAYER1.layer = Convert.ToInt32(3);
+                        PLAYER1.layer = 3;
                         PLAYER2 =
                                 Instantiate(GAMEMANAGER.Player2CurrentCharacter, new Vector3(0, 0, 0),
                                         Quaternion.identity);
-                        PLAYER2.layer = Convert.ToInt32(3);
+                        PLAYER2.layer = 3;
                         Quaternion rotation = Quaternion.LookRotation(new Vector3(0, 0, -1));
                         // A lerp factor of 1 is the full target rotation: player 2 faces -z toward
                         // player 1.
@@ -1263,16 +1225,13 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                 // started. A lower ball counts as a fault.
                                                 if (BALL.transform.position.y >= 2.4f)
                                                 {
-                                                        // extra is computed but never read. Only the height
-                                                        // thresholds 2.4 and 1.5 decide between a valid
-                                                        // serve and a fault.
-                                                        float extra = (BALL.transform.position.y - 2.4f) / 0.2f;
+                                                        // Only the height thresholds 2.4 and 1.5 decide
+                                                        // between a valid serve and a fault.
                                                         FIRST_STAGE = false;
                                                         interf.CallRpcplayer1serve5();
                                                 }
                                                 else if (BALL.transform.position.y >= 1.5f)
                                                 {
-                                                        float extra = (BALL.transform.position.y - 2.4f) / 0.9f;
                                                         FIRST_STAGE = false;
                                                         interf.CallRpcplayer1serve5();
                                                 }
@@ -1890,13 +1849,11 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                         {
                                                 if (BALL.transform.position.y >= 2.4f)
                                                 {
-                                                        float extra = (BALL.transform.position.y - 2.4f) / 0.2f;
                                                         FIRST_STAGE = false;
                                                         interf.CallCmdplayer2serve5();
                                                 }
                                                 else if (BALL.transform.position.y >= 1.5f)
                                                 {
-                                                        float extra = (BALL.transform.position.y - 2.4f) / 0.9f;
                                                         FIRST_STAGE = false;
                                                         interf.CallCmdplayer2serve5();
                                                 }
@@ -2652,14 +2609,14 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         if (maxPossibleTimeNeedCanStayInPerfectAreaTry2 > T1Try2)
                                                         {
                                                                 destinationYTry2 =
-                                                                        ((Component)rb).transform.position.y +
+                                                                        rb.transform.position.y +
                                                                         rb.velocity.y * T1Try2 -
                                                                         T1Try2 * T1Try2 * 0.5f * 9.81f;
                                                         }
                                                         else
                                                         {
                                                                 destinationYTry2 =
-                                                                        ((Component)rb).transform.position.y +
+                                                                        rb.transform.position.y +
                                                                         rb.velocity.y *
                                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 -
                                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 *
@@ -2674,10 +2631,10 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         }
 
                                                         desTmpTry2 = new Vector3(
-                                                                ((Component)rb).transform.position.x +
+                                                                rb.transform.position.x +
                                                                 rb.velocity.x * T1Try2,
                                                                 destinationYTry2,
-                                                                ((Component)rb).transform.position.z +
+                                                                rb.transform.position.z +
                                                                 rb.velocity.z * T1Try2);
                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 =
                                                                 Vector3.Distance(PLAYER2.transform.position,
@@ -3292,14 +3249,14 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         if (maxPossibleTimeNeedCanStayInPerfectAreaTry2 > T1Try2)
                                                         {
                                                                 destinationYTry2 =
-                                                                        ((Component)rb).transform.position.y +
+                                                                        rb.transform.position.y +
                                                                         rb.velocity.y * T1Try2 -
                                                                         T1Try2 * T1Try2 * 0.5f * 9.81f;
                                                         }
                                                         else
                                                         {
                                                                 destinationYTry2 =
-                                                                        ((Component)rb).transform.position.y +
+                                                                        rb.transform.position.y +
                                                                         rb.velocity.y *
                                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 -
                                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 *
@@ -3314,10 +3271,10 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         }
 
                                                         desTmpTry2 = new Vector3(
-                                                                ((Component)rb).transform.position.x +
+                                                                rb.transform.position.x +
                                                                 rb.velocity.x * T1Try2,
                                                                 destinationYTry2,
-                                                                ((Component)rb).transform.position.z +
+                                                                rb.transform.position.z +
                                                                 rb.velocity.z * T1Try2);
 
                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 =
@@ -3698,8 +3655,6 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                         }
                                         else
                                         {
-                                                float tr = BALL.transform.position.y - 0.07f;
-                                                float newTimeToCollide = timeToCollide - Time.time;
                                                 // Otherwise h is solved in units of g and multiplied
                                                 // by 9.81. For example, y = 0.3 and t = 0.3 give
                                                 // (0.883 - 0.46)/(5.886) ≈ 0.0719, so vy ≈ 0.705

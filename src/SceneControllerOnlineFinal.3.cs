@@ -944,7 +944,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         // With int arguments Random.Range yields 0 to 99, so the top bonus 0.5666 comes with a
         // chance that rises with Goal. Example: Goal 60 passes on rolls 0 to 30, that is 31 in
         // 100.
-        if (UnityEngine.Random.Range(0, 100) <= GAMEMANAGER.Player2_Goal * 1f / 2f)
+        if (UnityEngine.Random.Range(0, 100) <= GAMEMANAGER.Player2_Goal / 2f)
         {
             BONUSTIME = 0.5666f;
         }

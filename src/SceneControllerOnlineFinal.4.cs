@@ -145,15 +145,15 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour {
 
 		// The shot strength comes from Player2_Strong/150. Later checks can overwrite it with the
 		// fixed value 0.5666, and the last check that matches wins.
-		BONUSTIME = GAMEMANAGER.Player2_Strong / 150f - 0;
+		BONUSTIME = GAMEMANAGER.Player2_Strong / 150f;
 		if (GAMEMANAGER.isOnline) {
 			if (Random.Range(0, 100) <= chance)
 				BONUSTIME = 0.5666f;
 		}
 		if (closenet) {
-			BONUSTIME = -0.5f + GAMEMANAGER.Player2_Strong / 150f - 0;
+			BONUSTIME = -0.5f + GAMEMANAGER.Player2_Strong / 150f;
 		}
-		if (UnityEngine.Random.Range(0, 100) <= GAMEMANAGER.Player2_Goal * 1f / 2f) {
+		if (UnityEngine.Random.Range(0, 100) <= GAMEMANAGER.Player2_Goal / 2f) {
 			BONUSTIME = 0.5666f;
 		}
 		if (BONUSTIME >= 0.5) {
@@ -270,7 +270,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour {
 				GAMEMANAGER.Player1_Speed_TMP = 100;
 				x -= 20;
 				// Speed maps to 5 to 15. At TMP 100 the value is 5 + 1*10 = 15.
-				this.GetComponent<SceneControllerOnlineFinal>().Player1_Speed = 5f + Mathf.Min(1f, GAMEMANAGER.Player1_Speed_TMP / 100f) * 10f;
+				Player1_Speed = 5f + Mathf.Min(1f, GAMEMANAGER.Player1_Speed_TMP / 100f) * 10f;
 				AudioManager.instance.SFX.PlayOneShot (AudioManager.instance.positivetap);
 			}
 		} else if (t == 2) {
@@ -333,7 +333,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour {
 	/// tells the receiver which phrase set to use.
 	/// </summary>
 	public void messagepress(int c) {
-		Image mess = (Image)Instantiate(message, Vector3.zero, Quaternion.identity);
+		Image mess = Instantiate(message, Vector3.zero, Quaternion.identity);
 		mess.gameObject.transform.SetParent(canvas1.transform);
 		mess.gameObject.transform.GetChild(0).GetComponent<Text>().text = messagepanel.transform.GetChild(c).transform.GetChild(0).GetComponent<Text>().text;
 		if (GAMEMANAGER.WhoIAm == 1) {

@@ -560,7 +560,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         yield return new WaitForSeconds(z);
 
 
-        Image msg = Instantiate(message, Vector3.zero, Quaternion.identity) as Image;
+        Image msg = Instantiate(message, Vector3.zero, Quaternion.identity);
         msg.gameObject.transform.SetParent(canvas1.transform);
 
         // persionisgonnatowin == 1 picks a losing line for the opponent, since the opponent is the

@@ -37,7 +37,7 @@ public class SceneTests
         {
             bool falling = !d.scene.rb.isKinematic;
             AdmobMIRETRA.bannerShown = true;
-            d.Run(0.02f);
+            d.Run(Engine.fixedStep);
             Assert.False(AdmobMIRETRA.bannerShown);
             lowest = Mathf.Min(lowest, d.scene.BALL.transform.position.y);
             if (falling && d.scene.rb.isKinematic) caught++;
