@@ -119,7 +119,6 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
 
 
 
-    // added additional
     public Vector3 a2;
     public Vector3 Target;
     public Toggle Player1NetRushing;
@@ -151,7 +150,6 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
     public bool delete;
 
 
-    //** new scripted  updates **//
 
     public Image SpeedBoard;
     public Image howtoplayimage;
@@ -171,7 +169,6 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
     public GameObject messagepanel;
     public GameObject panelhowtoplay;
 
-    //new updates//
     private InterfaceDatas interf = null;
     public bool did1 = false, did2 = false, did3 = false, did4 = false;
     public float timelastclick;
@@ -183,7 +180,6 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
 
     // update for droping and upping in the last second
     public bool didupdrop = false;
-    // new updates information
 
 
     public Text player1name;
@@ -197,7 +193,6 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
     public Text tmp;
 
     public UnityEngine.UI.Slider who;
-    //new updates//
 
 
 
@@ -351,7 +346,6 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
 
 
 
-        //new update for each
         GAMEMANAGER.p1acecount = 0;
         GAMEMANAGER.p1breakpointcount = 0;
         GAMEMANAGER.p1breakpointsuccesscount = 0;
@@ -369,7 +363,6 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         GAMEMANAGER.p2pointwon = 0;
 
 
-        //new
         player1name.text = GAMEMANAGER.Player1_Name;
         player2name.text = GAMEMANAGER.Player2_Name;
         // Both characters are parked 100 units along x, away from the court.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The jobs one device does alone, through the scene the start builds.
+// What one device does alone, through the scene the start builds.
 public class SceneTests
 {
     [Fact]
