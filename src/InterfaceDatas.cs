@@ -55,51 +55,51 @@ public class InterfaceDatas : NetworkBehaviour
 
     // the chat bubble over the sender's player: player 1's from the host, player 2's from the client
 
-    public void CallCmdmessage(int m1, int jj)
+    public void CallCmdmessage(int phraseset, int phrase)
     {
-        SendCommand("Cmdmessage", m1, jj);
+        SendCommand("Cmdmessage", phraseset, phrase);
     }
 
     [Command]
-    public void Cmdmessage(int m1, int jj)
+    public void Cmdmessage(int phraseset, int phrase)
     {
-        CallRpcmessage(m1, jj);
+        CallRpcmessage(phraseset, phrase);
     }
 
-    public void CallRpcmessage(int m1, int jj)
+    public void CallRpcmessage(int phraseset, int phrase)
     {
-        SendRPC("Rpcmessage", m1, jj);
+        SendRPC("Rpcmessage", phraseset, phrase);
     }
 
     [ClientRpc]
-    public void Rpcmessage(int m1, int jj)
+    public void Rpcmessage(int phraseset, int phrase)
     {
-        Bubble(scene.PLAYER1, m1, jj);
+        Bubble(scene.PLAYER1, phraseset, phrase);
     }
 
-    public void CallCmdmessage2(int m1, int jj)
+    public void CallCmdmessage2(int phraseset, int phrase)
     {
-        SendCommand("Cmdmessage2", m1, jj);
+        SendCommand("Cmdmessage2", phraseset, phrase);
     }
 
     [Command]
-    public void Cmdmessage2(int m1, int jj)
+    public void Cmdmessage2(int phraseset, int phrase)
     {
-        Bubble(scene.PLAYER2, m1, jj);
+        Bubble(scene.PLAYER2, phraseset, phrase);
     }
 
-    void Bubble(GameObject player, int m1, int jj)
+    void Bubble(GameObject player, int phraseset, int phrase)
     {
         SceneControllerOnlineFinal s = scene;
-        Image mess = Instantiate(s.message, Vector3.zero, Quaternion.identity);
-        mess.gameObject.transform.SetParent(s.canvas1.transform);
-        mess.gameObject.transform.GetChild(0).GetComponent<Text>().text = m1 == 1 ? winphrases[jj] : losephrases[jj];
+        Image bubble = Instantiate(s.message, Vector3.zero, Quaternion.identity);
+        bubble.gameObject.transform.SetParent(s.canvas1.transform);
+        bubble.gameObject.transform.GetChild(0).GetComponent<Text>().text = phraseset == 1 ? winphrases[phrase] : losephrases[phrase];
         Vector2 pos = Camera.main.WorldToScreenPoint(player.transform.position);
         if (player.transform.position.x > 0)
-            mess.transform.position = new Vector3(pos.x - 140, pos.y + 100);
+            bubble.transform.position = new Vector3(pos.x - 140, pos.y + 100);
         else
-            mess.transform.position = new Vector3(pos.x + 140, pos.y + 100);
-        Destroy(mess.gameObject, 3.5f);
+            bubble.transform.position = new Vector3(pos.x + 140, pos.y + 100);
+        Destroy(bubble.gameObject, 3.5f);
     }
 
     // the serve: the toss, the swing, the accepted serve or the toss fault, and the flight
@@ -411,9 +411,9 @@ public class InterfaceDatas : NetworkBehaviour
         s.howgood.gameObject.SetActive(true);
         s.howgood.text = "LATE";
         s.howgood.color = Color.black;
-        Text item1 = Instantiate(s.howgood, s.howgood.transform.position, s.howgood.transform.rotation);
-        Destroy(item1.gameObject, 0.75f);
-        item1.transform.SetParent(s.canvas1.transform);
+        Text label = Instantiate(s.howgood, s.howgood.transform.position, s.howgood.transform.rotation);
+        Destroy(label.gameObject, 0.75f);
+        label.transform.SetParent(s.canvas1.transform);
         s.howgood.gameObject.SetActive(false);
         // a missed serve is an ace for the server
         if (s.isServe)

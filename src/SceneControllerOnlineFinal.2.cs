@@ -653,11 +653,11 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                 howgood.gameObject.SetActive(true);
                                                 howgood.text = "LATE";
                                                 howgood.color = Color.black;
-                                                Text item1 =
+                                                Text label =
                                                         Instantiate(howgood, howgood.transform.position,
                                                                 howgood.transform.rotation);
-                                                Destroy(item1.gameObject, 0.75f);
-                                                item1.transform.SetParent(canvas1.transform);
+                                                Destroy(label.gameObject, 0.75f);
+                                                label.transform.SetParent(canvas1.transform);
                                                 howgood.gameObject.SetActive(false);
                                                 // A missed serve counts as an ace for the server.
                                                 if (isServe)
@@ -716,11 +716,11 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                 howgood.gameObject.SetActive(true);
                                                 howgood.text = "LATE";
                                                 howgood.color = Color.black;
-                                                Text item1 =
+                                                Text label =
                                                         Instantiate(howgood, howgood.transform.position,
                                                                 howgood.transform.rotation);
-                                                Destroy(item1.gameObject, 0.75f);
-                                                item1.transform.SetParent(canvas1.transform);
+                                                Destroy(label.gameObject, 0.75f);
+                                                label.transform.SetParent(canvas1.transform);
                                                 howgood.gameObject.SetActive(false);
                                                 if (isServe)
                                                 {
@@ -1190,28 +1190,28 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         {
                                                                 swipe_endingpoint = Input.GetTouch(0).position;
 
-                                                                Vector2 tx = swipe_endingpoint - swipe_beginingpoint;
-                                                                tx = tx.normalized;
+                                                                Vector2 swipeDirection = swipe_endingpoint - swipe_beginingpoint;
+                                                                swipeDirection = swipeDirection.normalized;
                                                                 if (mx == -10f)
                                                                 {
-                                                                        mx = tx.x;
-                                                                        mix = tx.x;
+                                                                        mx = swipeDirection.x;
+                                                                        mix = swipeDirection.x;
                                                                 }
                                                                 else
                                                                 {
-                                                                        mx = Mathf.Max(mx, tx.x);
-                                                                        mix = Mathf.Min(mix, tx.x);
+                                                                        mx = Mathf.Max(mx, swipeDirection.x);
+                                                                        mix = Mathf.Min(mix, swipeDirection.x);
                                                                 }
 
                                                                 if (my == -10f)
                                                                 {
-                                                                        my = tx.y;
-                                                                        miy = tx.y;
+                                                                        my = swipeDirection.y;
+                                                                        miy = swipeDirection.y;
                                                                 }
                                                                 else
                                                                 {
-                                                                        my = Mathf.Max(my, tx.y);
-                                                                        miy = Mathf.Min(miy, tx.y);
+                                                                        my = Mathf.Max(my, swipeDirection.y);
+                                                                        miy = Mathf.Min(miy, swipeDirection.y);
                                                                 }
                                                         }
                                                 }
@@ -1394,12 +1394,12 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                         (Mathf.Abs(PLAYER2.transform.position.z) -
                                                                          Mathf.Abs(Target.z)) /
                                                                         Mathf.Abs(rb.velocity.z);
-                                                                // maybenotFalls is the time from the bounce to the
+                                                                // timeToApex is the time from the bounce to the
                                                                 // apex. If the ball reaches the receiver before the
                                                                 // apex, the height is taken on the way up; otherwise
                                                                 // it is the apex height minus the fall after it.
-                                                                float maybenotFalls = yCollision / 9.81f;
-                                                                if (maybenotFalls > maxPossibleTimeNeedCanStayInPerfectAreaTry1)
+                                                                float timeToApex = yCollision / 9.81f;
+                                                                if (timeToApex > maxPossibleTimeNeedCanStayInPerfectAreaTry1)
                                                                 {
                                                                         // The 0.07 added to the height matches the ball
                                                                         // radius offset used when the ball is aimed at the
@@ -1427,10 +1427,10 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                                 rb.velocity.x *
                                                                                 maxPossibleTimeNeedCanStayInPerfectAreaTry1 *
                                                                                 0.75f,
-                                                                                yCollision * maybenotFalls -
-                                                                                maybenotFalls * maybenotFalls *
-                                                                                9.81f / 2f + 0.07f - (maxPossibleTimeNeedCanStayInPerfectAreaTry1 - maybenotFalls) *
-                                                                                (maxPossibleTimeNeedCanStayInPerfectAreaTry1 - maybenotFalls) * 9.81f / 2f,
+                                                                                yCollision * timeToApex -
+                                                                                timeToApex * timeToApex *
+                                                                                9.81f / 2f + 0.07f - (maxPossibleTimeNeedCanStayInPerfectAreaTry1 - timeToApex) *
+                                                                                (maxPossibleTimeNeedCanStayInPerfectAreaTry1 - timeToApex) * 9.81f / 2f,
                                                                                 Target.z +
                                                                                 rb.velocity.z *
                                                                                 maxPossibleTimeNeedCanStayInPerfectAreaTry1 *
@@ -1816,29 +1816,29 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         {
                                                                 swipe_endingpoint = Input.GetTouch(0).position;
 
-                                                                Vector2 tx = swipe_endingpoint - swipe_beginingpoint;
-                                                                tx = tx.normalized;
+                                                                Vector2 swipeDirection = swipe_endingpoint - swipe_beginingpoint;
+                                                                swipeDirection = swipeDirection.normalized;
 
                                                                 if (mx == -10f)
                                                                 {
-                                                                        mx = tx.x;
-                                                                        mix = tx.x;
+                                                                        mx = swipeDirection.x;
+                                                                        mix = swipeDirection.x;
                                                                 }
                                                                 else
                                                                 {
-                                                                        mx = Mathf.Max(mx, tx.x);
-                                                                        mix = Mathf.Min(mix, tx.x);
+                                                                        mx = Mathf.Max(mx, swipeDirection.x);
+                                                                        mix = Mathf.Min(mix, swipeDirection.x);
                                                                 }
 
                                                                 if (my == -10f)
                                                                 {
-                                                                        my = tx.y;
-                                                                        miy = tx.y;
+                                                                        my = swipeDirection.y;
+                                                                        miy = swipeDirection.y;
                                                                 }
                                                                 else
                                                                 {
-                                                                        my = Mathf.Max(my, tx.y);
-                                                                        miy = Mathf.Min(miy, tx.y);
+                                                                        my = Mathf.Max(my, swipeDirection.y);
+                                                                        miy = Mathf.Min(miy, swipeDirection.y);
                                                                 }
                                                         }
                                                 }
@@ -1978,8 +1978,8 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                         (Mathf.Abs(PLAYER1.transform.position.z) -
                                                                          Mathf.Abs(Target.z)) /
                                                                         Mathf.Abs(rb.velocity.z);
-                                                                float maybenotFalls = yCollision / 9.81f;
-                                                                if (maybenotFalls > maxPossibleTimeNeedCanStayInPerfectAreaTry1)
+                                                                float timeToApex = yCollision / 9.81f;
+                                                                if (timeToApex > maxPossibleTimeNeedCanStayInPerfectAreaTry1)
                                                                 {
                                                                         DESTINATION = new Vector3(
                                                                                 Target.x +
@@ -2004,10 +2004,10 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                                 rb.velocity.x *
                                                                                 maxPossibleTimeNeedCanStayInPerfectAreaTry1 *
                                                                                 0.75f,
-                                                                                yCollision * maybenotFalls -
-                                                                                maybenotFalls * maybenotFalls *
-                                                                                9.81f / 2f + 0.07f - (maxPossibleTimeNeedCanStayInPerfectAreaTry1 - maybenotFalls) *
-                                                                                (maxPossibleTimeNeedCanStayInPerfectAreaTry1 - maybenotFalls) * 9.81f / 2f,
+                                                                                yCollision * timeToApex -
+                                                                                timeToApex * timeToApex *
+                                                                                9.81f / 2f + 0.07f - (maxPossibleTimeNeedCanStayInPerfectAreaTry1 - timeToApex) *
+                                                                                (maxPossibleTimeNeedCanStayInPerfectAreaTry1 - timeToApex) * 9.81f / 2f,
                                                                                 Target.z +
                                                                                 rb.velocity.z *
                                                                                 maxPossibleTimeNeedCanStayInPerfectAreaTry1 *
@@ -2416,28 +2416,28 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                 {
                                                         swipe_endingpoint = Input.GetTouch(0).position;
 
-                                                        Vector2 tx = swipe_endingpoint - swipe_beginingpoint;
-                                                        tx = tx.normalized;
+                                                        Vector2 swipeDirection = swipe_endingpoint - swipe_beginingpoint;
+                                                        swipeDirection = swipeDirection.normalized;
                                                         if (mx == -10f)
                                                         {
-                                                                mx = tx.x;
-                                                                mix = tx.x;
+                                                                mx = swipeDirection.x;
+                                                                mix = swipeDirection.x;
                                                         }
                                                         else
                                                         {
-                                                                mx = Mathf.Max(mx, tx.x);
-                                                                mix = Mathf.Min(mix, tx.x);
+                                                                mx = Mathf.Max(mx, swipeDirection.x);
+                                                                mix = Mathf.Min(mix, swipeDirection.x);
                                                         }
 
                                                         if (my == -10f)
                                                         {
-                                                                my = tx.y;
-                                                                miy = tx.y;
+                                                                my = swipeDirection.y;
+                                                                miy = swipeDirection.y;
                                                         }
                                                         else
                                                         {
-                                                                my = Mathf.Max(my, tx.y);
-                                                                miy = Mathf.Min(miy, tx.y);
+                                                                my = Mathf.Max(my, swipeDirection.y);
+                                                                miy = Mathf.Min(miy, swipeDirection.y);
                                                         }
                                                 }
                                         }
@@ -2528,31 +2528,31 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                         // 3.5/15 ≈ 0.233 s.
                                         if (DESTINATION.z > 17.5f)
                                         {
-                                                float newTargetZ = 17.5f - Target.z;
-                                                float maybenotFalls =
-                                                        newTargetZ / Mathf.Abs(rb.velocity.z * 0.75f);
-                                                float maxTargetZ = yCollision / 9.81f;
-                                                if (maxTargetZ > maybenotFalls)
+                                                float distanceToLimit = 17.5f - Target.z;
+                                                float timeToLimit =
+                                                        distanceToLimit / Mathf.Abs(rb.velocity.z * 0.75f);
+                                                float timeToApex = yCollision / 9.81f;
+                                                if (timeToApex > timeToLimit)
                                                 {
                                                         DESTINATION = new Vector3(
-                                                                Target.x + rb.velocity.x * maybenotFalls * 0.75f,
-                                                                yCollision * maybenotFalls -
-                                                                maybenotFalls * maybenotFalls *
+                                                                Target.x + rb.velocity.x * timeToLimit * 0.75f,
+                                                                yCollision * timeToLimit -
+                                                                timeToLimit * timeToLimit *
                                                                 9.81f / 2f + 0.07f,
-                                                                Target.z + rb.velocity.z * maybenotFalls * 0.75f);
+                                                                Target.z + rb.velocity.z * timeToLimit * 0.75f);
                                                 }
                                                 else
                                                 {
                                                         DESTINATION = new Vector3(
-                                                                Target.x + rb.velocity.x * maybenotFalls * 0.75f,
-                                                                yCollision * maxTargetZ - maxTargetZ * maxTargetZ *
-                                                                9.81f / 2f + 0.07f - (maybenotFalls - maxTargetZ) *
-                                                                (maybenotFalls - maxTargetZ) * 9.81f / 2f,
-                                                                Target.z + rb.velocity.z * maybenotFalls * 0.75f);
+                                                                Target.x + rb.velocity.x * timeToLimit * 0.75f,
+                                                                yCollision * timeToApex - timeToApex * timeToApex *
+                                                                9.81f / 2f + 0.07f - (timeToLimit - timeToApex) *
+                                                                (timeToLimit - timeToApex) * 9.81f / 2f,
+                                                                Target.z + rb.velocity.z * timeToLimit * 0.75f);
                                                 }
 
-                                                PERFECTTIME = Time.time + maybenotFalls - 0.1667f + TIME_TRAVEL;
-                                                timeNeedToStayInPerfecetAreaTry1 = maybenotFalls;
+                                                PERFECTTIME = Time.time + timeToLimit - 0.1667f + TIME_TRAVEL;
+                                                timeNeedToStayInPerfecetAreaTry1 = timeToLimit;
                                         }
 
                                         // The fallbacks are tried in order: hit 0.175 s before the
@@ -2666,9 +2666,9 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                  Mathf.Abs(
                                                                          Target.z)) /
                                                                 Mathf.Abs(rb.velocity.z);
-                                                        float maybenotFalls =
+                                                        float timeToApex =
                                                                 yCollision / 9.81f;
-                                                        if (maybenotFalls >
+                                                        if (timeToApex >
                                                             maxPossibleTimeNeedCanStayInPerfectAreaTry2)
                                                         {
                                                                 DESTINATION = new Vector3(
@@ -2695,9 +2695,9 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                         rb.velocity.x *
                                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 *
                                                                         0.75f,
-                                                                        yCollision * maybenotFalls - maybenotFalls * maybenotFalls *
-                                                                        9.81f / 2f + 0.07f - (maxPossibleTimeNeedCanStayInPerfectAreaTry2 - maybenotFalls) *
-                                                                        (maxPossibleTimeNeedCanStayInPerfectAreaTry2 - maybenotFalls) * 9.81f / 2f,
+                                                                        yCollision * timeToApex - timeToApex * timeToApex *
+                                                                        9.81f / 2f + 0.07f - (maxPossibleTimeNeedCanStayInPerfectAreaTry2 - timeToApex) *
+                                                                        (maxPossibleTimeNeedCanStayInPerfectAreaTry2 - timeToApex) * 9.81f / 2f,
                                                                         Target.z +
                                                                         rb.velocity.z *
                                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 *
@@ -2712,10 +2712,10 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                         }
 
                                         float perfectAreaTime = timeNeedToStayInPerfecetAreaTry1;
-                                        // T11 is the time for the ball to reach the net plane from
+                                        // timeToNet is the time for the ball to reach the net plane from
                                         // its current position. The net-height loops below use it
                                         // in place of t1.
-                                        float T11 = Mathf.Abs(BALL.transform.position.z /
+                                        float timeToNet = Mathf.Abs(BALL.transform.position.z /
                                                               rb.velocity.z);
                                         if (gonnaToCollideWithNet)
                                         {
@@ -2724,11 +2724,11 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         timeNeedToStayInPerfecetAreaTry1 =
                                                                 rb.velocity.y / 9.81f;
                                                         if (timeNeedToStayInPerfecetAreaTry1 < 0 ||
-                                                            timeNeedToStayInPerfecetAreaTry1 >= T11)
+                                                            timeNeedToStayInPerfecetAreaTry1 >= timeToNet)
                                                         {
                                                                 destinationYTry1 = BALL.transform.position.y +
-                                                                                   rb.velocity.y * T11 -
-                                                                                   9.81f * T11 * T11 *
+                                                                                   rb.velocity.y * timeToNet -
+                                                                                   9.81f * timeToNet * timeToNet *
                                                                                    0.5f;
                                                         }
                                                         else
@@ -2739,8 +2739,8 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                                    9.81f *
                                                                                    timeNeedToStayInPerfecetAreaTry1 *
                                                                                    timeNeedToStayInPerfecetAreaTry1 * 0.5f -
-                                                                                   (T11 - timeNeedToStayInPerfecetAreaTry1) *
-                                                                                   (T11 - timeNeedToStayInPerfecetAreaTry1) *
+                                                                                   (timeToNet - timeNeedToStayInPerfecetAreaTry1) *
+                                                                                   (timeToNet - timeNeedToStayInPerfecetAreaTry1) *
                                                                                    9.81f *
                                                                                    0.5f;
                                                         }
@@ -2782,11 +2782,11 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         timeNeedToStayInPerfecetAreaTry1 =
                                                                 rb.velocity.y / 9.81f;
                                                         if (timeNeedToStayInPerfecetAreaTry1 < 0 ||
-                                                            timeNeedToStayInPerfecetAreaTry1 >= T11)
+                                                            timeNeedToStayInPerfecetAreaTry1 >= timeToNet)
                                                         {
                                                                 destinationYTry1 = BALL.transform.position.y +
-                                                                                   rb.velocity.y * T11 -
-                                                                                   9.81f * T11 * T11 *
+                                                                                   rb.velocity.y * timeToNet -
+                                                                                   9.81f * timeToNet * timeToNet *
                                                                                    0.5f;
                                                         }
                                                         else
@@ -2797,8 +2797,8 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                                    9.81f *
                                                                                    timeNeedToStayInPerfecetAreaTry1 *
                                                                                    timeNeedToStayInPerfecetAreaTry1 * 0.5f -
-                                                                                   (T11 - timeNeedToStayInPerfecetAreaTry1) *
-                                                                                   (T11 - timeNeedToStayInPerfecetAreaTry1) *
+                                                                                   (timeToNet - timeNeedToStayInPerfecetAreaTry1) *
+                                                                                   (timeToNet - timeNeedToStayInPerfecetAreaTry1) *
                                                                                    9.81f *
                                                                                    0.5f;
                                                         }
@@ -3070,28 +3070,28 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                 {
                                                         swipe_endingpoint = Input.GetTouch(0).position;
 
-                                                        Vector2 tx = swipe_endingpoint - swipe_beginingpoint;
-                                                        tx = tx.normalized;
+                                                        Vector2 swipeDirection = swipe_endingpoint - swipe_beginingpoint;
+                                                        swipeDirection = swipeDirection.normalized;
                                                         if (mx == -10f)
                                                         {
-                                                                mx = tx.x;
-                                                                mix = tx.x;
+                                                                mx = swipeDirection.x;
+                                                                mix = swipeDirection.x;
                                                         }
                                                         else
                                                         {
-                                                                mx = Mathf.Max(mx, tx.x);
-                                                                mix = Mathf.Min(mix, tx.x);
+                                                                mx = Mathf.Max(mx, swipeDirection.x);
+                                                                mix = Mathf.Min(mix, swipeDirection.x);
                                                         }
 
                                                         if (my == -10f)
                                                         {
-                                                                my = tx.y;
-                                                                miy = tx.y;
+                                                                my = swipeDirection.y;
+                                                                miy = swipeDirection.y;
                                                         }
                                                         else
                                                         {
-                                                                my = Mathf.Max(my, tx.y);
-                                                                miy = Mathf.Min(miy, tx.y);
+                                                                my = Mathf.Max(my, swipeDirection.y);
+                                                                miy = Mathf.Min(miy, swipeDirection.y);
                                                         }
                                                 }
                                         }
@@ -3173,31 +3173,31 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
 
                                         if (DESTINATION.z < -17.5f)
                                         {
-                                                float newTargetZ = 17.5f + Target.z;
-                                                float maybenotFalls =
-                                                        newTargetZ / Mathf.Abs(rb.velocity.z * 0.75f);
-                                                float maxTargetZ = yCollision / 9.81f;
-                                                if (maxTargetZ > maybenotFalls)
+                                                float distanceToLimit = 17.5f + Target.z;
+                                                float timeToLimit =
+                                                        distanceToLimit / Mathf.Abs(rb.velocity.z * 0.75f);
+                                                float timeToApex = yCollision / 9.81f;
+                                                if (timeToApex > timeToLimit)
                                                 {
                                                         DESTINATION = new Vector3(
-                                                                Target.x + rb.velocity.x * maybenotFalls * 0.75f,
-                                                                yCollision * maybenotFalls -
-                                                                maybenotFalls * maybenotFalls *
+                                                                Target.x + rb.velocity.x * timeToLimit * 0.75f,
+                                                                yCollision * timeToLimit -
+                                                                timeToLimit * timeToLimit *
                                                                 9.81f / 2f + 0.07f,
-                                                                Target.z + rb.velocity.z * maybenotFalls * 0.75f);
+                                                                Target.z + rb.velocity.z * timeToLimit * 0.75f);
                                                 }
                                                 else
                                                 {
                                                         DESTINATION = new Vector3(
-                                                                Target.x + rb.velocity.x * maybenotFalls * 0.75f,
-                                                                yCollision * maxTargetZ - maxTargetZ * maxTargetZ *
-                                                                9.81f / 2f + 0.07f - (maybenotFalls - maxTargetZ) *
-                                                                (maybenotFalls - maxTargetZ) * 9.81f / 2f,
-                                                                Target.z + rb.velocity.z * maybenotFalls * 0.75f);
+                                                                Target.x + rb.velocity.x * timeToLimit * 0.75f,
+                                                                yCollision * timeToApex - timeToApex * timeToApex *
+                                                                9.81f / 2f + 0.07f - (timeToLimit - timeToApex) *
+                                                                (timeToLimit - timeToApex) * 9.81f / 2f,
+                                                                Target.z + rb.velocity.z * timeToLimit * 0.75f);
                                                 }
 
-                                                PERFECTTIME = Time.time + maybenotFalls - 0.1667f + TIME_TRAVEL;
-                                                timeNeedToStayInPerfecetAreaTry1 = maybenotFalls;
+                                                PERFECTTIME = Time.time + timeToLimit - 0.1667f + TIME_TRAVEL;
+                                                timeNeedToStayInPerfecetAreaTry1 = timeToLimit;
                                         }
 
                                         if (Vector3.Distance(PLAYER1.transform.position,
@@ -3306,9 +3306,9 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                  Mathf.Abs(
                                                                          Target.z)) /
                                                                 Mathf.Abs(rb.velocity.z);
-                                                        float maybenotFalls =
+                                                        float timeToApex =
                                                                 yCollision / 9.81f;
-                                                        if (maybenotFalls >
+                                                        if (timeToApex >
                                                             maxPossibleTimeNeedCanStayInPerfectAreaTry2)
                                                         {
                                                                 DESTINATION = new Vector3(
@@ -3335,9 +3335,9 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                         rb.velocity.x *
                                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 *
                                                                         0.75f,
-                                                                        yCollision * maybenotFalls - maybenotFalls * maybenotFalls *
-                                                                        9.81f / 2f + 0.07f - (maxPossibleTimeNeedCanStayInPerfectAreaTry2 - maybenotFalls) *
-                                                                        (maxPossibleTimeNeedCanStayInPerfectAreaTry2 - maybenotFalls) * 9.81f / 2f,
+                                                                        yCollision * timeToApex - timeToApex * timeToApex *
+                                                                        9.81f / 2f + 0.07f - (maxPossibleTimeNeedCanStayInPerfectAreaTry2 - timeToApex) *
+                                                                        (maxPossibleTimeNeedCanStayInPerfectAreaTry2 - timeToApex) * 9.81f / 2f,
                                                                         Target.z +
                                                                         rb.velocity.z *
                                                                         maxPossibleTimeNeedCanStayInPerfectAreaTry2 *
@@ -3354,7 +3354,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                         }
 
                                         float perfectAreaTime = timeNeedToStayInPerfecetAreaTry1;
-                                        float T11 = Mathf.Abs(BALL.transform.position.z /
+                                        float timeToNet = Mathf.Abs(BALL.transform.position.z /
                                                               rb.velocity.z);
                                         if (gonnaToCollideWithNet)
                                         {
@@ -3363,11 +3363,11 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         timeNeedToStayInPerfecetAreaTry1 =
                                                                 rb.velocity.y / 9.81f;
                                                         if (timeNeedToStayInPerfecetAreaTry1 < 0 ||
-                                                            timeNeedToStayInPerfecetAreaTry1 >= T11)
+                                                            timeNeedToStayInPerfecetAreaTry1 >= timeToNet)
                                                         {
                                                                 destinationYTry1 = BALL.transform.position.y +
-                                                                                   rb.velocity.y * T11 -
-                                                                                   9.81f * T11 * T11 *
+                                                                                   rb.velocity.y * timeToNet -
+                                                                                   9.81f * timeToNet * timeToNet *
                                                                                    0.5f;
                                                         }
                                                         else
@@ -3378,8 +3378,8 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                                    9.81f *
                                                                                    timeNeedToStayInPerfecetAreaTry1 *
                                                                                    timeNeedToStayInPerfecetAreaTry1 * 0.5f -
-                                                                                   (T11 - timeNeedToStayInPerfecetAreaTry1) *
-                                                                                   (T11 - timeNeedToStayInPerfecetAreaTry1) *
+                                                                                   (timeToNet - timeNeedToStayInPerfecetAreaTry1) *
+                                                                                   (timeToNet - timeNeedToStayInPerfecetAreaTry1) *
                                                                                    9.81f *
                                                                                    0.5f;
                                                         }
@@ -3421,11 +3421,11 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                         timeNeedToStayInPerfecetAreaTry1 =
                                                                 rb.velocity.y / 9.81f;
                                                         if (timeNeedToStayInPerfecetAreaTry1 < 0 ||
-                                                            timeNeedToStayInPerfecetAreaTry1 >= T11)
+                                                            timeNeedToStayInPerfecetAreaTry1 >= timeToNet)
                                                         {
                                                                 destinationYTry1 = BALL.transform.position.y +
-                                                                                   rb.velocity.y * T11 -
-                                                                                   9.81f * T11 * T11 *
+                                                                                   rb.velocity.y * timeToNet -
+                                                                                   9.81f * timeToNet * timeToNet *
                                                                                    0.5f;
                                                         }
                                                         else
@@ -3436,8 +3436,8 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                                                                                    9.81f *
                                                                                    timeNeedToStayInPerfecetAreaTry1 *
                                                                                    timeNeedToStayInPerfecetAreaTry1 * 0.5f -
-                                                                                   (T11 - timeNeedToStayInPerfecetAreaTry1) *
-                                                                                   (T11 - timeNeedToStayInPerfecetAreaTry1) *
+                                                                                   (timeToNet - timeNeedToStayInPerfecetAreaTry1) *
+                                                                                   (timeToNet - timeNeedToStayInPerfecetAreaTry1) *
                                                                                    9.81f *
                                                                                    0.5f;
                                                         }

@@ -87,7 +87,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             Physics.Raycast(v, v2 - v, out hitz, 100f, 1 << 10);
         }
         // Raw tap time, kept for the early-out test after TIMEATCLICK is changed.
-        float msg = TIMEATCLICK;
+        float rawTimeAtClick = TIMEATCLICK;
         // A tap more than 0.1667 early is clamped to exactly 0.1667 early, so a full Goal pull can
         // bring it all the way to PERFECTTIME.
         if (PERFECTTIME - TIMEATCLICK >= 0.1667f)
@@ -177,7 +177,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                 // Only the raw tap decides an early ball out: it must be more than 0.16 before
                 // PERFECTTIME, and in the net-rush case (mirrored z > 0.7) the ball goes into the
                 // net instead.
-                if (msg < PERFECTTIME - 0.16f)
+                if (rawTimeAtClick < PERFECTTIME - 0.16f)
                 {
                     OUT = true;
                     if (moveDirection.z > 0.7f)
@@ -275,7 +275,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             v2 = moveDirection + v;
             Physics.Raycast(v, v2 - v, out hitz, 100f, 1 << 12);
         }
-        float msg = TIMEATCLICK;
+        float rawTimeAtClick = TIMEATCLICK;
         if (PERFECTTIME - TIMEATCLICK >= 0.1667f)
         {
             TIMEATCLICK = PERFECTTIME - 0.1667f;
@@ -353,7 +353,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
                 howgood.color = Color.green;
                 // An early tap counts as out only if the raw tap was more than 0.16 before
                 // PERFECTTIME; a net-rush swipe goes into the net instead.
-                if (msg < PERFECTTIME - 0.16f)
+                if (rawTimeAtClick < PERFECTTIME - 0.16f)
                 {
                     OUT = true;
                     if (moveDirection.z < -0.7f)
@@ -549,7 +549,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             }
         }
         // Same tap clamp and Goal pull as the returns, using Player1_Goal_TMP.
-        float msg = TIMEATCLICK;
+        float rawTimeAtClick = TIMEATCLICK;
         if (PERFECTTIME - TIMEATCLICK >= 0.1667f)
         {
             TIMEATCLICK = PERFECTTIME - 0.1667f;
@@ -605,7 +605,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             {
                 howgood.color = Color.green;
                 // A serve goes out only if the raw tap was more than 0.2 before PERFECTTIME.
-                if (msg < PERFECTTIME - 0.2f)
+                if (rawTimeAtClick < PERFECTTIME - 0.2f)
                 {
                     OUT = true;
                     howgood.color = Color.black;
@@ -776,7 +776,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             }
         }
         // Same tap clamp and Goal pull as PLAYER1SERVE.
-        float msg = TIMEATCLICK;
+        float rawTimeAtClick = TIMEATCLICK;
         if (PERFECTTIME - TIMEATCLICK >= 0.1667f)
         {
             TIMEATCLICK = PERFECTTIME - 0.1667f;
@@ -829,7 +829,7 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
             else
             {
                 howgood.color = Color.green;
-                if (msg < PERFECTTIME - 0.2f)
+                if (rawTimeAtClick < PERFECTTIME - 0.2f)
                 {
                     OUT = true;
                     howgood.color = Color.black;

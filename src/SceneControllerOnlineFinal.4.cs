@@ -333,59 +333,59 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour {
 	/// tells the receiver which phrase set to use.
 	/// </summary>
 	public void messagepress(int c) {
-		Image mess = Instantiate(message, Vector3.zero, Quaternion.identity);
-		mess.gameObject.transform.SetParent(canvas1.transform);
-		mess.gameObject.transform.GetChild(0).GetComponent<Text>().text = messagepanel.transform.GetChild(c).transform.GetChild(0).GetComponent<Text>().text;
+		Image bubble = Instantiate(message, Vector3.zero, Quaternion.identity);
+		bubble.gameObject.transform.SetParent(canvas1.transform);
+		bubble.gameObject.transform.GetChild(0).GetComponent<Text>().text = messagepanel.transform.GetChild(c).transform.GetChild(0).GetComponent<Text>().text;
 		if (GAMEMANAGER.WhoIAm == 1) {
 			Vector2 pos = Camera.main.WorldToScreenPoint(PLAYER1.transform.position);
 			if (PLAYER1.transform.position.x > 0) {
 				// The bubble goes 140 px toward the centre of the court, so it stays on screen
 				// next to the player.
-				mess.transform.position = new Vector3(pos.x - 140, pos.y + 100);
+				bubble.transform.position = new Vector3(pos.x - 140, pos.y + 100);
 			} else {
-				mess.transform.position = new Vector3(pos.x + 140, pos.y + 100);
+				bubble.transform.position = new Vector3(pos.x + 140, pos.y + 100);
 			}
 
-			int jj = 0;
+			int phrase = 0;
 			if (c == 0) {
-				jj = m2;
+				phrase = m2;
 			} else if (c == 1) {
-				jj = m3;
+				phrase = m3;
 			} else if (c == 2) {
-				jj = m4;
+				phrase = m4;
 			} else if (c == 3) {
-				jj = m5;
+				phrase = m5;
 			}
-			interf.CallCmdmessage(m1,jj);
+			interf.CallCmdmessage(m1,phrase);
 		} else {
 			Vector2 pos = Camera.main.WorldToScreenPoint(PLAYER2.transform.position);
 			if (PLAYER2.transform.position.x > 0) {
-				mess.transform.position = new Vector3(pos.x - 140, pos.y + 100);
+				bubble.transform.position = new Vector3(pos.x - 140, pos.y + 100);
 			} else {
-				mess.transform.position = new Vector3(pos.x + 140, pos.y + 100);
+				bubble.transform.position = new Vector3(pos.x + 140, pos.y + 100);
 			}
 
-			int jj = 0;
+			int phrase = 0;
 			if (c == 0) {
-				jj = m2;
+				phrase = m2;
 			} else if (c == 1) {
-				jj = m3;
+				phrase = m3;
 			} else if (c == 2) {
-				jj = m4;
+				phrase = m4;
 			} else if (c == 3) {
-				jj = m5;
+				phrase = m5;
 			}
 
-			interf.CallCmdmessage2(m1, jj);
+			interf.CallCmdmessage2(m1, phrase);
 		}
-		Destroy (mess.gameObject, 3.5f);
+		Destroy (bubble.gameObject, 3.5f);
 	}
 
 	public void showmessagebutton() {
-		string[] y = { "Ohhhhh", "It was Perfect!XD", "I am so good! :)", "My real skill is here", "You are unlucky!", "Better next time:)", 
+		string[] winmessage = { "Ohhhhh", "It was Perfect!XD", "I am so good! :)", "My real skill is here", "You are unlucky!", "Better next time:)", 
 			"I am sorry for this.", "am I insance?", "You should play more", "You are so good, But I am better :)", "My shot is unbelieveable real", "My Shot is simple unreturnable :)",
 			"You need more level, i think", "I am simple the Champion", "I am the best kkk", "It is your fault", "Not my fault :)", "Never give up :)","Not you i think", "You are easy for me :p"};
-		string[] x = { "Hmnmmmmmmmmmm", "It was a nice shot", "It was close", "I am unlucky :(", "I will try next time !! ",
+		string[] losemessage = { "Hmnmmmmmmmmmm", "It was a nice shot", "It was close", "I am unlucky :(", "I will try next time !! ",
 			"This is your real identity?", "are u a machine?", "I should play more", "You are good :(", "Your shot is unreal", "My bad :(","I need more level, i think",
 			"I am never the loser", "This is unbelieveable my skill kkk", "It is my fault", "Not my fault :)", "I Never give up :)", "Not me this point", "You are too hard for me :(", "Not think is impossible"};
 
@@ -395,23 +395,23 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour {
 			// The casts of Range(a, a+4.99) give indices a to a+4, so each button draws from its
 			// own block of five phrases in the 20-entry arrays.
 			m2 = (int)UnityEngine.Random.Range(0f, 4.99f);
-			messagepanel.transform.GetChild(0).transform.GetChild(0).GetComponent<Text>().text = y[m2];
+			messagepanel.transform.GetChild(0).transform.GetChild(0).GetComponent<Text>().text = winmessage[m2];
 			m3 = (int)UnityEngine.Random.Range(5f, 9.99f);
-			messagepanel.transform.GetChild(1).transform.GetChild(0).GetComponent<Text>().text = y[m3];
+			messagepanel.transform.GetChild(1).transform.GetChild(0).GetComponent<Text>().text = winmessage[m3];
 			m4 = (int)UnityEngine.Random.Range(10f, 14.99f);
-			messagepanel.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = y[m4];
+			messagepanel.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = winmessage[m4];
 			m5 = (int)UnityEngine.Random.Range(15f, 19.99f);
-			messagepanel.transform.GetChild(3).transform.GetChild(0).GetComponent<Text>().text = y[m5];
+			messagepanel.transform.GetChild(3).transform.GetChild(0).GetComponent<Text>().text = winmessage[m5];
 		} else {
 			m1 = 2;
 			m2 = (int)UnityEngine.Random.Range(0f, 4.99f);
-			messagepanel.transform.GetChild(0).transform.GetChild(0).GetComponent<Text>().text = x[m2];
+			messagepanel.transform.GetChild(0).transform.GetChild(0).GetComponent<Text>().text = losemessage[m2];
 			m3 = (int)UnityEngine.Random.Range(5f, 9.99f);
-			messagepanel.transform.GetChild(1).transform.GetChild(0).GetComponent<Text>().text = x[m3];
+			messagepanel.transform.GetChild(1).transform.GetChild(0).GetComponent<Text>().text = losemessage[m3];
 			m4 = (int)UnityEngine.Random.Range(10f, 14.99f);
-			messagepanel.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = x[m4];
+			messagepanel.transform.GetChild(2).transform.GetChild(0).GetComponent<Text>().text = losemessage[m4];
 			m5 = (int)UnityEngine.Random.Range(15f, 19.99f);
-			messagepanel.transform.GetChild(3).transform.GetChild(0).GetComponent<Text>().text = x[m5];
+			messagepanel.transform.GetChild(3).transform.GetChild(0).GetComponent<Text>().text = losemessage[m5];
 		}
 	}
 

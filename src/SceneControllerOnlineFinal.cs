@@ -549,12 +549,12 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
 
         // A random 0.5–3 s delay lets the taunt follow the point instead of landing on the same
         // frame.
-        float z = UnityEngine.Random.Range(0.5f, 3f);
-        yield return new WaitForSeconds(z);
+        float delay = UnityEngine.Random.Range(0.5f, 3f);
+        yield return new WaitForSeconds(delay);
 
 
-        Image msg = Instantiate(message, Vector3.zero, Quaternion.identity);
-        msg.gameObject.transform.SetParent(canvas1.transform);
+        Image bubble = Instantiate(message, Vector3.zero, Quaternion.identity);
+        bubble.gameObject.transform.SetParent(canvas1.transform);
 
         // persionisgonnatowin == 1 picks a losing line for the opponent, since the opponent is the
         // one who lost that point.
@@ -562,30 +562,30 @@ public partial class SceneControllerOnlineFinal : MonoBehaviour
         {
             // Casting Random.Range(0, 19.99) gives 0–19, one index for each of the 20 entries;
             // both arrays must keep at least 20 strings.
-            msg.gameObject.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = losemessage[(int)UnityEngine.Random.Range(0.0f, 19.99f)];
+            bubble.gameObject.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = losemessage[(int)UnityEngine.Random.Range(0.0f, 19.99f)];
         }
         else
         {
-            msg.gameObject.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = winmessage[(int)UnityEngine.Random.Range(0.0f, 19.99f)];
+            bubble.gameObject.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text = winmessage[(int)UnityEngine.Random.Range(0.0f, 19.99f)];
 
         }
 
-        Vector2 tmp = Camera.main.WorldToScreenPoint(PLAYER2.transform.position);
+        Vector2 pos = Camera.main.WorldToScreenPoint(PLAYER2.transform.position);
         // The bubble is offset 140 px toward screen centre, based on which side of x = 0 player 2
         // stands, and 50 px above the player.
         if (PLAYER2.transform.position.x > 0)
         {
-            msg.transform.position = new Vector3(tmp.x - 140, tmp.y + 50);
+            bubble.transform.position = new Vector3(pos.x - 140, pos.y + 50);
         }
         else
         {
-            msg.transform.position = new Vector3(tmp.x + 140, tmp.y + 50);
+            bubble.transform.position = new Vector3(pos.x + 140, pos.y + 50);
 
         }
 
 
         // Each taunt removes itself after 2.5 s, so repeated taunts do not pile up on the canvas.
-        Destroy(msg.gameObject, 2.5f);
+        Destroy(bubble.gameObject, 2.5f);
     }
 
 
