@@ -163,7 +163,7 @@ public class MatchTests
         PeerServes(d);
         Assert.True(d.RunUntil(() => !d.scene.FIRST_STAGE && !d.scene.Player1HittingTurn, 3f));
         Assert.True(d.RunUntil(() => d.scene.isReachedDestination, 1f));
-        Assert.True(d.RunUntil(() => Time.time >= d.scene.PERFECTTIME + swingAfterPerfect - 0.02f, 1f));
+        Assert.True(d.RunUntil(() => Time.time >= d.scene.PERFECTTIME + swingAfterPerfect - Engine.fixedStep, 1f));
         d.Do(swipe);
 
         Assert.True(d.RunUntil(() => d.printed.Contains("howgood: " + grade), 1f));
